@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using OuyaSDK;
+using static OuyaSDK;
 using LitJson;
 using System.Text;
 

@@ -1,5 +1,5 @@
 using UnityEngine;
-using OuyaSDK;
+using static OuyaSDK;
 
 public class BasePanel : MonoBehaviour {
 	public MenuSystemEvent.MenuStates MenuState;

@@ -1,7 +1,4 @@
 using System;
-using Holoville.HOTween;
-using Holoville.HOTween.Core;
-using Holoville.HOTween.Plugins;
 using UnityEngine;
 
 /// <summary>

@@ -192,7 +192,7 @@ public class GameLogic : MonoBehaviour, OuyaSDK.IMenuButtonUpListener, OuyaSDK.I
 	// Other functions
 	public bool CanShoot() {
 		// Shooting is allowed only while no menu is open, unless DebugOn is set.
-		if(DebugOn || (null != MenuSystemHandler.Singleton && MenuSystemHandler.Singleton.State == MenuSystemHandler.MenuStates.NONE))
+		if(DebugOn || (null != MenuSystemHandler.Singleton && MenuSystemHandler.Singleton.State == MenuSystemEvent.MenuStates.NONE))
 		{
 			return true;
 		}
@@ -442,7 +442,7 @@ public class GameLogic : MonoBehaviour, OuyaSDK.IMenuButtonUpListener, OuyaSDK.I
 			m_destroyCollider.RemoveAt(0);
 		}
 
-		if (null != MenuSystemHandler.Singleton && MenuSystemHandler.Singleton.State == MenuSystemHandler.MenuStates.NONE) {
+		if (null != MenuSystemHandler.Singleton && MenuSystemHandler.Singleton.State == MenuSystemEvent.MenuStates.NONE) {
 			if (OuyaInputManager.GetButton("LB", OuyaSDK.OuyaPlayer.player1)) {
 				float value = Zoom;
 				// Holding LB zooms out at 1 zoom unit per second of fixed time, so the full range
@@ -477,7 +477,7 @@ public class GameLogic : MonoBehaviour, OuyaSDK.IMenuButtonUpListener, OuyaSDK.I
 		case PlayerEntity.PlayerState.win:
 			// Win handling waits until the state is PopupMenu and no menu is open, and then every
 			// award check below runs in one pass.
-			if (m_gameState == GameStates.PopupMenu && null != MenuSystemHandler.Singleton && MenuSystemHandler.Singleton.State == MenuSystemHandler.MenuStates.NONE) {
+			if (m_gameState == GameStates.PopupMenu && null != MenuSystemHandler.Singleton && MenuSystemHandler.Singleton.State == MenuSystemEvent.MenuStates.NONE) {
 				if(PlayerPrefs.HasKey("CoinScore"))
 				{
 					int score = PlayerPrefs.GetInt("CoinScore");
@@ -587,7 +587,7 @@ public class GameLogic : MonoBehaviour, OuyaSDK.IMenuButtonUpListener, OuyaSDK.I
 	}
 
 	void Update() {
-		if (DebugOn || (null != MenuSystemHandler.Singleton && MenuSystemHandler.Singleton.State == MenuSystemHandler.MenuStates.NONE)) {
+		if (DebugOn || (null != MenuSystemHandler.Singleton && MenuSystemHandler.Singleton.State == MenuSystemEvent.MenuStates.NONE)) {
 			// OUYA version
 			if (EnableJoyStick) {
 				// Controller aim reads the right stick axes directly. The 0.4 magnitude check in
@@ -691,7 +691,7 @@ public class GameLogic : MonoBehaviour, OuyaSDK.IMenuButtonUpListener, OuyaSDK.I
 				if(playerEntity.GetPlayerState().Equals(PlayerEntity.PlayerState.alive)) {
 					// Pausing needs a living player and no open menu. The state becomes PopupMenu,
 					// which also blocks further input handling in Play.
-					if(null != MenuSystemHandler.Singleton && MenuSystemHandler.Singleton.State == MenuSystemHandler.MenuStates.NONE) {
+					if(null != MenuSystemHandler.Singleton && MenuSystemHandler.Singleton.State == MenuSystemEvent.MenuStates.NONE) {
 						this.m_gameState = GameStates.PopupMenu;
 						MenuSystemEvent.menuEvent(MenuSystemEvent.MenuStates.PAUSE);
 					}
@@ -938,7 +938,7 @@ public class GameLogic : MonoBehaviour, OuyaSDK.IMenuButtonUpListener, OuyaSDK.I
 		case LevelEvent.LevelState.CHECKPOINT_PASS:
 			break;
 		case LevelEvent.LevelState.CHECKPOINT_RESPAWN:
-			if( null != Singleton.Collectable ) {
+			if( null != Singleton.Collectable && !Singleton.CollectableFound ) {
 				Singleton.Collectable.SetActive(true);
 			}
 			foreach (InteractiveItem item in m_interactives) {

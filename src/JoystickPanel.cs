@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using OuyaSDK;
+using static OuyaSDK;
 
 public class JoystickPanel : MonoBehaviour
 {

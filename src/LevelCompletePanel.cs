@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using OuyaSDK;
+using static OuyaSDK;
 
 public class LevelCompletePanel : MonoBehaviour {
 
@@ -91,7 +91,7 @@ public class LevelCompletePanel : MonoBehaviour {
 		
 			//Elapsed Time
 			System.TimeSpan t = System.TimeSpan.FromSeconds(m_Time);
-			this.TimeAmount.text = string.Format ("{0:H:mm:ss}", t);
+			this.TimeAmount.text = string.Format ("{0:hh\\:mm\\:ss}", t);
 		
 			// Scene index minus one gives the level number, which assumes one scene comes before
 			// the first level.

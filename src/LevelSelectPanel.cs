@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
-using OuyaSDK;
+using static OuyaSDK;
 using LitJson;
 
 
@@ -174,7 +174,7 @@ public class LevelSelectPanel : BasePanel {
         if (PlayerPrefs.HasKey(timeKey))
         {
             TimeSpan t = TimeSpan.FromSeconds(PlayerPrefs.GetInt(timeKey));
-            BestTime.text = string.Format("{0:H:mm:ss}",t);
+            BestTime.text = string.Format("{0:hh\\:mm\\:ss}",t);
         } else {
 			BestTime.text = "00:00:00";
 		}

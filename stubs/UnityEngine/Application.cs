@@ -1,0 +1,244 @@
+// Stand-in for the Unity engine (UnityEngine), written for this project: no rendering, no physics.
+// Application and scenes, Time, Input, Screen, SystemInfo, PlayerPrefs, Debug, WWW and assets.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using System.Text.Json;
+
+namespace UnityEngine {
+
+public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+
+public static class Application {
+	internal static bool quit;
+	internal static string url;
+	public static int loadedLevel { get; internal set; } = -1;
+	public static string loadedLevelName { get; internal set; } = "";
+	public static int levelCount { get { int n = 0; foreach (int i in Engine.scenes.Keys) n = Math.Max(n, i + 1); return n; } }
+	public static bool isLoadingLevel { get { return Engine.loads.Count > 0; } }
+	public static bool isEditor { get { return false; } }
+	public static bool isPlaying { get { return true; } }
+	public static bool runInBackground { get; set; }
+	public static int targetFrameRate { get; set; } = -1;
+	public static string unityVersion { get { return "4.3.4f1"; } }
+	public static RuntimePlatform platform {
+		get {
+			if (SystemInfo.deviceType == DeviceType.Handheld) return RuntimePlatform.Android;
+			return OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
+		}
+	}
+	public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
+	public static string persistentDataPath { get { return Directory.GetCurrentDirectory(); } }
+	public static NetworkReachability internetReachability { get { return NetworkReachability.NotReachable; } }
+	public static void LoadLevel(int index) { Engine.RequestLoad(index, null, false); }
+	public static void LoadLevel(string name) { Engine.RequestLoad(-1, name, false); }
+	public static AsyncOperation LoadLevelAsync(int index) { return Engine.RequestLoad(index, null, true); }
+	public static AsyncOperation LoadLevelAsync(string name) { return Engine.RequestLoad(-1, name, true); }
+	// Recorded for the host (Host.QuitRequested); PlayerPrefs are written as on a real quit.
+	public static void Quit() { quit = true; PlayerPrefs.Save(); }
+	public static void OpenURL(string url) { Application.url = url; }
+}
+
+public sealed class AsyncOperation : YieldInstruction {
+	internal int index, frame;
+	internal bool done, async;
+	public bool isDone { get { return done; } }
+	public float progress { get; internal set; }
+	public int priority { get; set; }
+	public bool allowSceneActivation { get; set; } = true;
+}
+
+public static class Time {
+	internal static float t, dt, unscaled, levelStart, scale = 1;
+	internal static bool inFixed;
+	public static float time { get { return t; } }
+	public static float deltaTime { get { return inFixed ? fixedDeltaTime : dt; } }
+	public static float unscaledDeltaTime { get { return unscaled; } }
+	public static float smoothDeltaTime { get { return deltaTime; } }
+	public static float fixedDeltaTime { get; set; } = 0.02f;
+	public static float fixedTime { get; internal set; }
+	public static float timeScale { get { return scale; } set { scale = Math.Max(0, value); } }
+	public static float realtimeSinceStartup { get { return (float)Engine.clock.Elapsed.TotalSeconds; } }
+	public static float timeSinceLevelLoad { get { return t - levelStart; } }
+	public static int frameCount { get; internal set; }
+	internal static void Advance(float real) { unscaled = real; dt = real * scale; t += dt; }
+	internal static void Reset() { t = dt = unscaled = levelStart = fixedTime = 0; scale = 1; fixedDeltaTime = 0.02f; frameCount = 0; inFixed = false; }
+}
+
+public enum KeyCode {
+	None = 0, Backspace = 8, Tab = 9, Clear = 12, Return = 13, Pause = 19, Escape = 27, Space = 32,
+	Quote = 39, Comma = 44, Minus = 45, Period = 46, Slash = 47,
+	Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+	Semicolon = 59, Equals = 61, LeftBracket = 91, Backslash = 92, RightBracket = 93, BackQuote = 96,
+	A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, Delete = 127,
+	Keypad0 = 256, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9, KeypadEnter = 271,
+	UpArrow = 273, DownArrow, RightArrow, LeftArrow, Insert, Home, End, PageUp, PageDown,
+	F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
+	RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
+	Mouse0 = 323, Mouse1, Mouse2, Mouse3, Mouse4, Mouse5, Mouse6,
+	JoystickButton0 = 330, JoystickButton1, JoystickButton2, JoystickButton3, JoystickButton4, JoystickButton5, JoystickButton6,
+	JoystickButton7, JoystickButton8, JoystickButton9, JoystickButton10, JoystickButton11, JoystickButton12, JoystickButton13,
+	JoystickButton14, JoystickButton15, JoystickButton16, JoystickButton17, JoystickButton18, JoystickButton19
+}
+
+// Set by the host for the next frame: a key is down (and held) for one frame and up the frame after.
+public static class Input {
+	static HashSet<KeyCode> queued = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), held = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+	static Dictionary<string, float> axes = new Dictionary<string, float>(), nextAxes = new Dictionary<string, float>();
+	static Vector3 mouse, nextMouse;
+	static List<string> sticks = new List<string>();
+	internal static void Press(KeyCode k) { queued.Add(k); }
+	internal static void SetAxis(string name, float v) { nextAxes[name] = v; }
+	internal static void SetMouse(float x, float y) { nextMouse = new Vector3(x, y, 0); }
+	internal static void AddJoystick(string name) { sticks.Add(name); }
+	internal static void NextFrame() {
+		up = new HashSet<KeyCode>(held);
+		up.ExceptWith(queued);
+		down = queued;
+		held = new HashSet<KeyCode>(queued);
+		queued = new HashSet<KeyCode>();
+		foreach (KeyValuePair<string, float> kv in nextAxes) axes[kv.Key] = kv.Value;
+		nextAxes.Clear();
+		mouse = nextMouse;
+	}
+	internal static void Reset() {
+		queued.Clear(); down.Clear(); held.Clear(); up.Clear(); axes.Clear(); nextAxes.Clear(); sticks.Clear();
+		mouse = nextMouse = Vector3.zero;
+	}
+	public static bool GetKey(KeyCode key) { return held.Contains(key); }
+	public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
+	public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
+	public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
+	public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
+	public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
+	public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out float v) ? v : 0; }
+	public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
+	public static bool GetButton(string buttonName) { return GetAxis(buttonName) != 0; }
+	public static Vector3 mousePosition { get { return mouse; } }
+	public static string[] GetJoystickNames() { return sticks.ToArray(); }
+	public static bool anyKey { get { return held.Count > 0; } }
+	public static bool anyKeyDown { get { return down.Count > 0; } }
+	public static int touchCount { get { return 0; } }
+}
+
+public struct Resolution {
+	public int width, height, refreshRate;
+	public override string ToString() { return width + " x " + height + " @ " + refreshRate + "Hz"; }
+}
+
+public static class Screen {
+	static int w = 1280, h = 720;
+	static Resolution R(int w, int h) { return new Resolution { width = w, height = h, refreshRate = 60 }; }
+	public static int width { get { return w; } }
+	public static int height { get { return h; } }
+	public static bool fullScreen { get; set; }
+	public static float dpi { get { return 96; } }
+	public static bool showCursor { get; set; } = true;
+	public static Resolution[] resolutions { get { return new[] { R(640, 480), R(1280, 720), R(1920, 1080) }; } }
+	public static Resolution currentResolution { get { return R(1920, 1080); } }
+	public static void SetResolution(int width, int height, bool fullscreen) { SetResolution(width, height, fullscreen, 0); }
+	public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate) { w = width; h = height; fullScreen = fullscreen; }
+	internal static void Reset() { w = 1280; h = 720; fullScreen = false; showCursor = true; }
+}
+
+public enum DeviceType { Unknown, Handheld, Console, Desktop }
+
+// The real machine as a desktop, unless Host.Device names an "ouya" or an "android" device.
+public static class SystemInfo {
+	static string Dev { get { return (Host.Device ?? "").ToLowerInvariant(); } }
+	public static DeviceType deviceType { get { return Dev == "ouya" || Dev == "android" ? DeviceType.Handheld : DeviceType.Desktop; } }
+	public static string deviceModel { get { return Dev == "ouya" ? "OUYA OUYA CONSOLE" : Dev == "android" ? "Android Phone" : "PC"; } }
+	public static string operatingSystem { get { return Dev == "ouya" ? "Android OS 4.1.2" : Dev == "android" ? "Android OS 4.2.2" : Environment.OSVersion.ToString(); } }
+	public static string deviceName { get { return Environment.MachineName; } }
+	public static string deviceUniqueIdentifier { get { return Environment.MachineName.GetHashCode().ToString("x8"); } }
+	public static int processorCount { get { return Environment.ProcessorCount; } }
+}
+
+// A real store in the file named by PLAYERPREFS_FILE (default PlayerPrefs.json), read at first use, written on Save.
+public static class PlayerPrefs {
+	sealed class Store {
+		public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
+		public Dictionary<string, float> floats { get; set; } = new Dictionary<string, float>();
+		public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
+	}
+	static Store s;
+	static string Path { get { string f = Environment.GetEnvironmentVariable("PLAYERPREFS_FILE"); return string.IsNullOrEmpty(f) ? "PlayerPrefs.json" : f; } }
+	static Store S {
+		get {
+			if (s == null) {
+				try { s = File.Exists(Path) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(Path)) : null; }
+				catch (Exception e) { Debug.LogWarning("PlayerPrefs: cannot read " + Path + ": " + e.Message); }
+				if (s == null) s = new Store();
+			}
+			return s;
+		}
+	}
+	internal static void Reload() { s = null; }
+	static void Drop(string key) { S.ints.Remove(key); S.floats.Remove(key); S.strings.Remove(key); }
+	public static void SetInt(string key, int value) { Drop(key); S.ints[key] = value; }
+	public static void SetFloat(string key, float value) { Drop(key); S.floats[key] = value; }
+	public static void SetString(string key, string value) { Drop(key); S.strings[key] = value; }
+	public static int GetInt(string key, int defaultValue = 0) { return S.ints.TryGetValue(key, out int v) ? v : defaultValue; }
+	public static float GetFloat(string key, float defaultValue = 0) { return S.floats.TryGetValue(key, out float v) ? v : defaultValue; }
+	public static string GetString(string key, string defaultValue = "") { return S.strings.TryGetValue(key, out string v) ? v : defaultValue; }
+	public static bool HasKey(string key) { return S.ints.ContainsKey(key) || S.floats.ContainsKey(key) || S.strings.ContainsKey(key); }
+	public static void DeleteKey(string key) { Drop(key); }
+	public static void DeleteAll() { s = new Store(); }
+	public static void Save() {
+		string dir = System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(Path));
+		Directory.CreateDirectory(dir);
+		File.WriteAllText(Path, JsonSerializer.Serialize(S, new JsonSerializerOptions { WriteIndented = true }));
+	}
+}
+
+public static class Debug {
+	public static bool isDebugBuild { get { return true; } }
+	public static void Log(object message) { Console.WriteLine(message ?? "Null"); }
+	public static void Log(object message, Object context) { Log(message); }
+	public static void LogWarning(object message) { Console.WriteLine("Warning: " + (message ?? "Null")); }
+	public static void LogWarning(object message, Object context) { LogWarning(message); }
+	public static void LogError(object message) { Console.WriteLine("Error: " + (message ?? "Null")); }
+	public static void LogError(object message, Object context) { LogError(message); }
+	public static void LogException(Exception exception) { Console.WriteLine("Exception: " + exception); }
+	public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0) { }
+	public static void DrawRay(Vector3 start, Vector3 dir, Color color = default(Color), float duration = 0) { }
+	public static void Break() { }
+}
+
+// No network here: a request is done at once, with an error and no content.
+public sealed class WWW : IDisposable {
+	public WWW(string url) { this.url = url; }
+	public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
+	public string url { get; private set; }
+	public bool isDone { get { return true; } }
+	public float progress { get { return 1; } }
+	public string error { get { return "Couldn't resolve host name (no network in this stand-in)"; } }
+	public string text { get { return ""; } }
+	public byte[] bytes { get { return new byte[0]; } }
+	public AssetBundle assetBundle { get { return null; } }
+	public Texture2D texture { get { return null; } }
+	public void Dispose() { }
+	public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
+}
+
+public sealed class AssetBundle : Object {
+	public Object mainAsset { get { return null; } }
+	public bool Contains(string name) { return false; }
+	public Object Load(string name) { return null; }
+	public Object Load(string name, Type type) { return null; }
+	public Object[] LoadAll() { return new Object[0]; }
+	public Object[] LoadAll(Type type) { return new Object[0]; }
+	public void Unload(bool unloadAllLoadedObjects) { }
+}
+
+public class TextAsset : Object {
+	byte[] data;
+	public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text ?? ""); }
+	public TextAsset(byte[] bytes) { data = bytes ?? new byte[0]; }
+	public string text { get { return Encoding.UTF8.GetString(data); } }
+	public byte[] bytes { get { return (byte[])data.Clone(); } }
+	public override string ToString() { return text; }
+}
+}

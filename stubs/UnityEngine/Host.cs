@@ -1,0 +1,63 @@
+// Stand-in for the Unity engine (UnityEngine), written for this project: no rendering, no physics.
+// Host hooks (not engine API): what the console start and the tests use to drive the stand-in.
+using System;
+using System.Diagnostics;
+using System.Threading;
+
+namespace UnityEngine {
+
+public static class Host {
+	// null/"desktop", "ouya" or "android": what SystemInfo reports.
+	public static string Device;
+	public static bool QuitRequested { get { return Application.quit; } }
+	public static string LastOpenedURL { get { return Application.url; } }
+
+	public static void RegisterScene(int index, string name, Action build) { Engine.scenes[index] = new System.Collections.Generic.KeyValuePair<string, Action>(name, build); }
+	// Destroys every object (OnDestroy runs) and clears input, pending invokes, coroutines and loads;
+	// time scale 1, no level loaded; scenes stay registered; PlayerPrefs are read again from the file.
+	public static void Reset() { Engine.Reset(); }
+	public static void Frame() { Engine.Frame(); }
+	// Runs frames at about 60 a second of real time for that many real seconds (at least one).
+	public static void Wait(float seconds) {
+		Stopwatch sw = Stopwatch.StartNew();
+		int n = 0;
+		do {
+			Engine.Frame();
+			double pause = Math.Min(++n / 60.0, seconds) - sw.Elapsed.TotalSeconds;
+			if (pause > 0) Thread.Sleep(TimeSpan.FromSeconds(pause));
+		} while (sw.Elapsed.TotalSeconds < seconds);
+	}
+	public static void Key(KeyCode key) { Input.Press(key); }
+	public static void Axis(string name, float value) { Input.SetAxis(name, value); }
+	public static void Mouse(float x, float y) { Input.SetMouse(x, y); }
+	public static void Joystick(string name) { Input.AddJoystick(name); }
+	// OnTriggerEnter/Stay/Exit: target's scripts get other's collider (one is added if missing) and
+	// other's scripts get target's; OnCollisionEnter/Stay/Exit: each side gets a Collision naming the other.
+	public static void Contact(string message, GameObject target, GameObject other) {
+		if (!target || !other) return;
+		if (message.StartsWith("OnTrigger")) {
+			Collider tc = ColliderOf(target), oc = ColliderOf(other);
+			Engine.Send(target, message, oc, true, SendMessageOptions.DontRequireReceiver);
+			Engine.Send(other, message, tc, true, SendMessageOptions.DontRequireReceiver);
+		} else {
+			Collision a = Hit(other, target), b = Hit(target, other);
+			Engine.Send(target, message, a, true, SendMessageOptions.DontRequireReceiver);
+			Engine.Send(other, message, b, true, SendMessageOptions.DontRequireReceiver);
+		}
+	}
+	// Marks an object made by a scene builder as a prefab: outside the scene (no life cycle, not
+	// found by Find, kept across loads) until Instantiate makes a live copy of it.
+	public static GameObject Prefab(GameObject go) { Engine.MakePrefab(go); return go; }
+
+	static Collider ColliderOf(GameObject g) { Collider c = g.collider; return c ? c : g.AddComponent<SphereCollider>(); }
+	static Collision Hit(GameObject other, GameObject self) {
+		Rigidbody r = other.rigidbody, s = self.rigidbody;
+		Vector3 p = other.transform.position, q = self.transform.position;
+		return new Collision {
+			gameObject = other, collider = other.collider, transform = other.transform, rigidbody = r,
+			relativeVelocity = (r ? r.velocity : Vector3.zero) - (s ? s.velocity : Vector3.zero),
+			contacts = new[] { new ContactPoint { point = (p + q) / 2, normal = (q - p).normalized, thisCollider = self.collider, otherCollider = other.collider } }
+		};
+	}
+}
+}

@@ -1,0 +1,270 @@
+// Stand-in for the Unity engine (UnityEngine), written for this project: no rendering, no physics.
+// The object model: Object, GameObject, Component, Behaviour, MonoBehaviour and their attributes.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine {
+
+public class Object {
+	string m_name = "";
+	internal bool m_dead;
+	public virtual string name { get { return m_name; } set { m_name = value; } }
+	public int GetInstanceID() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
+	public static implicit operator bool(Object o) { return !ReferenceEquals(o, null) && !o.m_dead; }
+	public static bool operator ==(Object a, Object b) {
+		bool x = a, y = b;
+		return !x || !y ? x == y : ReferenceEquals(a, b);
+	}
+	public static bool operator !=(Object a, Object b) { return !(a == b); }
+	public override bool Equals(object o) { return o is Object b ? this == b : o == null && !this; }
+	public override int GetHashCode() { return GetInstanceID(); }
+	public override string ToString() { return name + " (" + GetType().FullName + ")"; }
+	internal virtual Object Copy() { Object o = (Object)MemberwiseClone(); o.m_dead = false; return o; }
+
+	public static Object Instantiate(Object original) { return Engine.Clone(original, false, default(Vector3), default(Quaternion)); }
+	public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Clone(original, true, position, rotation); }
+	public static void Destroy(Object obj) { Destroy(obj, 0); }
+	public static void Destroy(Object obj, float t) { if (obj) Engine.destroys.Add(new KeyValuePair<Object, float>(obj, t <= 0 ? -1 : Time.time + t)); }
+	public static void DestroyImmediate(Object obj) { Engine.Kill(obj); }
+	public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Engine.Kill(obj); }
+	public static void DontDestroyOnLoad(Object obj) {
+		GameObject g = obj as GameObject ?? (obj is Component c ? c.gameObject : null);
+		if (g) g.transform.root.gameObject.keep = true;
+	}
+	public static Object FindObjectOfType(Type type) { Object[] all = FindObjectsOfType(type); return all.Length > 0 ? all[0] : null; }
+	public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+	public static Object[] FindObjectsOfType(Type type) {
+		List<Object> r = new List<Object>();
+		foreach (GameObject g in Engine.objects.ToArray()) {
+			if (!g.activeInHierarchy || !Engine.InScene(g)) continue;
+			if (type.IsInstanceOfType(g)) r.Add(g);
+			foreach (Component c in g.comps) if (type.IsInstanceOfType(c)) r.Add(c);
+		}
+		return r.ToArray();
+	}
+}
+
+public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+
+public sealed class GameObject : Object {
+	internal List<Component> comps = new List<Component>();
+	internal Transform m_tr;
+	internal bool m_active = true, keep, asset;
+	public int layer;
+	public string tag { get; set; } = "Untagged";
+
+	public GameObject() : this("New Game Object") { }
+	public GameObject(string name) {
+		this.name = name;
+		m_tr = new Transform();
+		m_tr.m_go = this;
+		comps.Add(m_tr);
+		Engine.objects.Add(this);
+	}
+	public GameObject(string name, params Type[] components) : this(name) { foreach (Type t in components) AddComponent(t); }
+
+	public Transform transform { get { return m_tr; } }
+	public GameObject gameObject { get { return this; } }
+	public bool activeSelf { get { return m_active; } }
+	public bool activeInHierarchy { get { return m_active && !m_dead && (m_tr.m_parent == null || m_tr.m_parent.m_go.activeInHierarchy); } }
+	public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
+	public void SetActive(bool value) {
+		if (m_active == value) return;
+		bool was = activeInHierarchy;
+		m_active = value;
+		Engine.ActiveChanged(this, was);
+	}
+	public bool CompareTag(string t) { return tag == t; }
+
+	public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+	public Component AddComponent(Type type) {
+		Component c = (Component)Activator.CreateInstance(type, true);
+		Engine.Attach(this, c);
+		return c;
+	}
+
+	public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
+	public Renderer renderer { get { return GetComponent<Renderer>(); } }
+	public Collider collider { get { return GetComponent<Collider>(); } }
+	public Animation animation { get { return GetComponent<Animation>(); } }
+	public AudioSource audio { get { return GetComponent<AudioSource>(); } }
+	public Camera camera { get { return GetComponent<Camera>(); } }
+	public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
+
+	public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
+	public Component GetComponent(Type type) {
+		foreach (Component c in comps) if (!c.m_dead && type.IsInstanceOfType(c)) return c;
+		return null;
+	}
+	public Component GetComponent(string type) {
+		foreach (Component c in comps) if (!c.m_dead && c.GetType().Name == type) return c;
+		return null;
+	}
+	public T[] GetComponents<T>() where T : Component { return Cast<T>(GetComponents(typeof(T))); }
+	public Component[] GetComponents(Type type) { return Collect(type, false, false, false).ToArray(); }
+	public T GetComponentInChildren<T>() where T : Component { return (T)GetComponentInChildren(typeof(T)); }
+	public Component GetComponentInChildren(Type type) { List<Component> l = Collect(type, true, false, true); return l.Count > 0 ? l[0] : null; }
+	public T[] GetComponentsInChildren<T>() where T : Component { return GetComponentsInChildren<T>(false); }
+	public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return Cast<T>(GetComponentsInChildren(typeof(T), includeInactive)); }
+	public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
+	public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return Collect(type, true, includeInactive, false).ToArray(); }
+	public T GetComponentInParent<T>() where T : Component {
+		for (Transform t = m_tr; t != null; t = t.m_parent)
+			if (t.m_go.activeInHierarchy) { T c = t.m_go.GetComponent<T>(); if (c) return c; }
+		return null;
+	}
+	public T[] GetComponentsInParent<T>(bool includeInactive = false) where T : Component {
+		List<T> r = new List<T>();
+		for (Transform t = m_tr; t != null; t = t.m_parent)
+			if (includeInactive || t.m_go.activeInHierarchy) r.AddRange(t.m_go.GetComponents<T>());
+		return r.ToArray();
+	}
+	static T[] Cast<T>(Component[] a) { T[] r = new T[a.Length]; Array.Copy(a, r, a.Length); return r; }
+	List<Component> Collect(Type type, bool deep, bool inactive, bool first) {
+		List<Component> r = new List<Component>();
+		Collect(type, deep, inactive, first, r);
+		return r;
+	}
+	void Collect(Type type, bool deep, bool inactive, bool first, List<Component> r) {
+		if (deep && !inactive && !activeInHierarchy) return;
+		foreach (Component c in comps) if (!c.m_dead && type.IsInstanceOfType(c)) { r.Add(c); if (first) return; }
+		if (deep) foreach (Transform t in m_tr.kids.ToArray()) { t.m_go.Collect(type, true, inactive, first, r); if (first && r.Count > 0) return; }
+	}
+
+	public void SendMessage(string methodName) { Engine.Send(this, methodName, null, false, SendMessageOptions.RequireReceiver); }
+	public void SendMessage(string methodName, object value) { Engine.Send(this, methodName, value, true, SendMessageOptions.RequireReceiver); }
+	public void SendMessage(string methodName, object value, SendMessageOptions options) { Engine.Send(this, methodName, value, true, options); }
+	public void SendMessage(string methodName, SendMessageOptions options) { Engine.Send(this, methodName, null, false, options); }
+	public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
+		bool any = false;
+		foreach (Transform t in m_tr.All()) any |= Engine.Send(t.m_go, methodName, value, value != null, SendMessageOptions.DontRequireReceiver);
+		if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
+	}
+	public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
+		bool any = false;
+		for (Transform t = m_tr; t != null; t = t.m_parent) any |= Engine.Send(t.m_go, methodName, value, value != null, SendMessageOptions.DontRequireReceiver);
+		if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessageUpwards " + methodName + " has no receiver!");
+	}
+
+	// Finds an active object by name, or by a path "a/b/c" (a leading '/' anchors it at a root).
+	public static GameObject Find(string name) {
+		string[] parts = name.TrimStart('/').Split('/');
+		foreach (GameObject g in Engine.objects) {
+			if (!g.activeInHierarchy || !Engine.InScene(g) || g.name != parts[parts.Length - 1]) continue;
+			Transform t = g.m_tr;
+			int i = parts.Length - 2;
+			for (; i >= 0; i--) { t = t.m_parent; if (t == null || t.m_go.name != parts[i]) break; }
+			if (i < 0 && (!name.StartsWith("/") || t.m_parent == null)) return g;
+		}
+		return null;
+	}
+	public static GameObject FindWithTag(string tag) { GameObject[] a = FindGameObjectsWithTag(tag); return a.Length > 0 ? a[0] : null; }
+	public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
+	public static GameObject[] FindGameObjectsWithTag(string tag) {
+		return Engine.objects.FindAll(g => g.tag == tag && g.activeInHierarchy && Engine.InScene(g)).ToArray();
+	}
+}
+
+public class Component : Object {
+	internal GameObject m_go;
+	internal bool awoken, started, live;
+	public GameObject gameObject { get { return m_go; } }
+	public Transform transform { get { return m_go.m_tr; } }
+	public override string name { get { return m_go.name; } set { m_go.name = value; } }
+	public string tag { get { return m_go.tag; } set { m_go.tag = value; } }
+	public bool CompareTag(string t) { return m_go.tag == t; }
+	internal virtual void EngineEnable() { }
+	internal virtual void EngineDisable() { }
+
+	public Rigidbody rigidbody { get { return m_go.rigidbody; } }
+	public Renderer renderer { get { return m_go.renderer; } }
+	public Collider collider { get { return m_go.collider; } }
+	public Animation animation { get { return m_go.animation; } }
+	public AudioSource audio { get { return m_go.audio; } }
+	public Camera camera { get { return m_go.camera; } }
+	public ParticleSystem particleSystem { get { return m_go.particleSystem; } }
+
+	public T GetComponent<T>() where T : Component { return m_go.GetComponent<T>(); }
+	public Component GetComponent(Type type) { return m_go.GetComponent(type); }
+	public Component GetComponent(string type) { return m_go.GetComponent(type); }
+	public T[] GetComponents<T>() where T : Component { return m_go.GetComponents<T>(); }
+	public Component[] GetComponents(Type type) { return m_go.GetComponents(type); }
+	public T GetComponentInChildren<T>() where T : Component { return m_go.GetComponentInChildren<T>(); }
+	public Component GetComponentInChildren(Type type) { return m_go.GetComponentInChildren(type); }
+	public T[] GetComponentsInChildren<T>() where T : Component { return m_go.GetComponentsInChildren<T>(false); }
+	public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return m_go.GetComponentsInChildren<T>(includeInactive); }
+	public Component[] GetComponentsInChildren(Type type) { return m_go.GetComponentsInChildren(type, false); }
+	public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return m_go.GetComponentsInChildren(type, includeInactive); }
+	public T GetComponentInParent<T>() where T : Component { return m_go.GetComponentInParent<T>(); }
+	public T[] GetComponentsInParent<T>(bool includeInactive = false) where T : Component { return m_go.GetComponentsInParent<T>(includeInactive); }
+
+	public void SendMessage(string methodName) { m_go.SendMessage(methodName); }
+	public void SendMessage(string methodName, object value) { m_go.SendMessage(methodName, value); }
+	public void SendMessage(string methodName, object value, SendMessageOptions options) { m_go.SendMessage(methodName, value, options); }
+	public void SendMessage(string methodName, SendMessageOptions options) { m_go.SendMessage(methodName, options); }
+	public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_go.BroadcastMessage(methodName, value, options); }
+	public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_go.SendMessageUpwards(methodName, value, options); }
+}
+
+public class Behaviour : Component {
+	internal bool m_enabled = true;
+	public bool enabled { get { return m_enabled; } set { if (m_enabled != value) { m_enabled = value; Engine.EnabledChanged(this); } } }
+	public bool isActiveAndEnabled { get { return m_enabled && m_go.activeInHierarchy; } }
+}
+
+public class MonoBehaviour : Behaviour {
+	public bool useGUILayout = true;
+	public static void print(object message) { Debug.Log(message); }
+
+	public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCo(this, routine, null); }
+	public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
+	public Coroutine StartCoroutine(string methodName, object value) {
+		System.Reflection.MethodInfo m = Engine.Method(GetType(), methodName, value);
+		if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType)) {
+			Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
+			return null;
+		}
+		IEnumerator e = (IEnumerator)Engine.Invoke(this, m, value);
+		return e == null ? null : Engine.StartCo(this, e, methodName);
+	}
+	public void StopCoroutine(string methodName) { Engine.StopCos(this, co => co.method == methodName); }
+	public void StopCoroutine(IEnumerator routine) { Engine.StopCos(this, co => co.routine == routine); }
+	public void StopAllCoroutines() { Engine.StopCos(this, co => true); }
+
+	public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1); }
+	public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
+	public void CancelInvoke() { Engine.invokes.RemoveAll(i => ReferenceEquals(i.owner, this)); }
+	public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => ReferenceEquals(i.owner, this) && i.method == methodName); }
+	public bool IsInvoking() { return Engine.invokes.Exists(i => ReferenceEquals(i.owner, this)); }
+	public bool IsInvoking(string methodName) { return Engine.invokes.Exists(i => ReferenceEquals(i.owner, this) && i.method == methodName); }
+}
+
+public class YieldInstruction { }
+public sealed class WaitForSeconds : YieldInstruction {
+	internal float seconds;
+	public WaitForSeconds(float seconds) { this.seconds = seconds; }
+}
+public sealed class WaitForFixedUpdate : YieldInstruction { }
+public sealed class WaitForEndOfFrame : YieldInstruction { }
+public sealed class Coroutine : YieldInstruction {
+	internal MonoBehaviour owner;
+	internal IEnumerator routine;
+	internal string method;
+	internal object wait;
+	internal float until;
+	internal int frame;
+	internal bool done;
+}
+
+[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
+[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
+[AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
+[AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
+[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
+[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
+[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute {
+	public RequireComponent(Type type) { }
+	public RequireComponent(Type type, Type type2) { }
+}
+}
