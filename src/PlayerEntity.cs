@@ -121,6 +121,7 @@ public class PlayerEntity : MonoBehaviour
 
 		GameObject piece = (GameObject)Instantiate(MatterPrefab, position, Quaternion.identity);
 		piece.name = "SubMatter";
+		piece.transform.parent = transform;
 		PlayerMatter matter = piece.GetComponent<PlayerMatter>();
 		matter.SetSize(amount);
 		matter.rigidbody.velocity = direction * ShotSpeed;

@@ -9,7 +9,6 @@ using System.Text.Json;
 namespace UnityEngine {
 
 public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
 public static class Application {
 	internal static bool quit;
@@ -19,19 +18,12 @@ public static class Application {
 	public static int levelCount { get { int n = 0; foreach (int i in Engine.scenes.Keys) n = Math.Max(n, i + 1); return n; } }
 	public static bool isLoadingLevel { get { return Engine.loads.Count > 0; } }
 	public static bool isEditor { get { return false; } }
-	public static bool isPlaying { get { return true; } }
-	public static bool runInBackground { get; set; }
-	public static int targetFrameRate { get; set; } = -1;
-	public static string unityVersion { get { return "4.3.4f1"; } }
 	public static RuntimePlatform platform {
 		get {
 			if (SystemInfo.deviceType == DeviceType.Handheld) return RuntimePlatform.Android;
 			return OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
 		}
 	}
-	public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
-	public static string persistentDataPath { get { return Directory.GetCurrentDirectory(); } }
-	public static NetworkReachability internetReachability { get { return NetworkReachability.NotReachable; } }
 	public static void LoadLevel(int index) { Engine.RequestLoad(index, null, false); }
 	public static void LoadLevel(string name) { Engine.RequestLoad(-1, name, false); }
 	public static AsyncOperation LoadLevelAsync(int index) { return Engine.RequestLoad(index, null, true); }
@@ -46,25 +38,20 @@ public sealed class AsyncOperation : YieldInstruction {
 	internal bool done, async;
 	public bool isDone { get { return done; } }
 	public float progress { get; internal set; }
-	public int priority { get; set; }
 	public bool allowSceneActivation { get; set; } = true;
 }
 
 public static class Time {
-	internal static float t, dt, unscaled, levelStart, scale = 1;
+	internal static float t, dt, scale = 1;
 	internal static bool inFixed;
 	public static float time { get { return t; } }
 	public static float deltaTime { get { return inFixed ? fixedDeltaTime : dt; } }
-	public static float unscaledDeltaTime { get { return unscaled; } }
-	public static float smoothDeltaTime { get { return deltaTime; } }
 	public static float fixedDeltaTime { get; set; } = 0.02f;
-	public static float fixedTime { get; internal set; }
 	public static float timeScale { get { return scale; } set { scale = Math.Max(0, value); } }
 	public static float realtimeSinceStartup { get { return (float)Engine.clock.Elapsed.TotalSeconds; } }
-	public static float timeSinceLevelLoad { get { return t - levelStart; } }
 	public static int frameCount { get; internal set; }
-	internal static void Advance(float real) { unscaled = real; dt = real * scale; t += dt; }
-	internal static void Reset() { t = dt = unscaled = levelStart = fixedTime = 0; scale = 1; fixedDeltaTime = 0.02f; frameCount = 0; inFixed = false; }
+	internal static void Advance(float real) { dt = real * scale; t += dt; }
+	internal static void Reset() { t = dt = 0; scale = 1; fixedDeltaTime = 0.02f; frameCount = 0; inFixed = false; }
 }
 
 public enum KeyCode {
@@ -115,12 +102,8 @@ public static class Input {
 	public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 	public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out float v) ? v : 0; }
 	public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
-	public static bool GetButton(string buttonName) { return GetAxis(buttonName) != 0; }
 	public static Vector3 mousePosition { get { return mouse; } }
 	public static string[] GetJoystickNames() { return sticks.ToArray(); }
-	public static bool anyKey { get { return held.Count > 0; } }
-	public static bool anyKeyDown { get { return down.Count > 0; } }
-	public static int touchCount { get { return 0; } }
 }
 
 public struct Resolution {
@@ -134,13 +117,10 @@ public static class Screen {
 	public static int width { get { return w; } }
 	public static int height { get { return h; } }
 	public static bool fullScreen { get; set; }
-	public static float dpi { get { return 96; } }
-	public static bool showCursor { get; set; } = true;
 	public static Resolution[] resolutions { get { return new[] { R(640, 480), R(1280, 720), R(1920, 1080) }; } }
 	public static Resolution currentResolution { get { return R(1920, 1080); } }
-	public static void SetResolution(int width, int height, bool fullscreen) { SetResolution(width, height, fullscreen, 0); }
-	public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate) { w = width; h = height; fullScreen = fullscreen; }
-	internal static void Reset() { w = 1280; h = 720; fullScreen = false; showCursor = true; }
+	public static void SetResolution(int width, int height, bool fullscreen) { w = width; h = height; fullScreen = fullscreen; }
+	internal static void Reset() { w = 1280; h = 720; fullScreen = false; }
 }
 
 public enum DeviceType { Unknown, Handheld, Console, Desktop }
@@ -151,9 +131,6 @@ public static class SystemInfo {
 	public static DeviceType deviceType { get { return Dev == "ouya" || Dev == "android" ? DeviceType.Handheld : DeviceType.Desktop; } }
 	public static string deviceModel { get { return Dev == "ouya" ? "OUYA OUYA CONSOLE" : Dev == "android" ? "Android Phone" : "PC"; } }
 	public static string operatingSystem { get { return Dev == "ouya" ? "Android OS 4.1.2" : Dev == "android" ? "Android OS 4.2.2" : Environment.OSVersion.ToString(); } }
-	public static string deviceName { get { return Environment.MachineName; } }
-	public static string deviceUniqueIdentifier { get { return Environment.MachineName.GetHashCode().ToString("x8"); } }
-	public static int processorCount { get { return Environment.ProcessorCount; } }
 }
 
 // A real store in the file named by PLAYERPREFS_FILE (default PlayerPrefs.json), read at first use, written on Save.
@@ -194,21 +171,14 @@ public static class PlayerPrefs {
 }
 
 public static class Debug {
-	public static bool isDebugBuild { get { return true; } }
 	public static void Log(object message) { Console.WriteLine(message ?? "Null"); }
-	public static void Log(object message, Object context) { Log(message); }
 	public static void LogWarning(object message) { Console.WriteLine("Warning: " + (message ?? "Null")); }
-	public static void LogWarning(object message, Object context) { LogWarning(message); }
 	public static void LogError(object message) { Console.WriteLine("Error: " + (message ?? "Null")); }
-	public static void LogError(object message, Object context) { LogError(message); }
 	public static void LogException(Exception exception) { Console.WriteLine("Exception: " + exception); }
-	public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0) { }
-	public static void DrawRay(Vector3 start, Vector3 dir, Color color = default(Color), float duration = 0) { }
-	public static void Break() { }
 }
 
 // No network here: a request is done at once, with an error and no content.
-public sealed class WWW : IDisposable {
+public sealed class WWW {
 	public WWW(string url) { this.url = url; }
 	public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
 	public string url { get; private set; }
@@ -216,20 +186,12 @@ public sealed class WWW : IDisposable {
 	public float progress { get { return 1; } }
 	public string error { get { return "Couldn't resolve host name (no network in this stand-in)"; } }
 	public string text { get { return ""; } }
-	public byte[] bytes { get { return new byte[0]; } }
 	public AssetBundle assetBundle { get { return null; } }
-	public Texture2D texture { get { return null; } }
-	public void Dispose() { }
-	public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
 }
 
 public sealed class AssetBundle : Object {
-	public Object mainAsset { get { return null; } }
-	public bool Contains(string name) { return false; }
 	public Object Load(string name) { return null; }
-	public Object Load(string name, Type type) { return null; }
 	public Object[] LoadAll() { return new Object[0]; }
-	public Object[] LoadAll(Type type) { return new Object[0]; }
 	public void Unload(bool unloadAllLoadedObjects) { }
 }
 

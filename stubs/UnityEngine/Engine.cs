@@ -82,7 +82,7 @@ static class Engine {
 	}
 
 	// Calls the method on every script of an active object; returns whether any had it.
-	internal static bool Send(GameObject g, string name, object value, bool hasArg, SendMessageOptions o) {
+	internal static bool Send(GameObject g, string name, object value, SendMessageOptions o) {
 		bool any = false;
 		if (g && g.activeInHierarchy)
 			foreach (Component c in g.comps.ToArray()) {
@@ -203,11 +203,11 @@ static class Engine {
 	internal static void StopCos(MonoBehaviour b, Predicate<Coroutine> which) {
 		foreach (Coroutine c in cos.ToArray()) if (ReferenceEquals(c.owner, b) && which(c)) { c.done = true; cos.Remove(c); }
 	}
-	// phase 0: after Update; 1: after a fixed step; 2: end of frame.
+	// phase 0: after Update; 1: after a fixed step.
 	static void RunCos(int phase) {
 		foreach (Coroutine c in cos.ToArray()) {
 			object w = c.wait;
-			if (c.done || (w is WaitForFixedUpdate ? 1 : w is WaitForEndOfFrame ? 2 : 0) != phase) continue;
+			if (c.done || (w is WaitForFixedUpdate ? 1 : 0) != phase) continue;
 			bool ready = w is WaitForSeconds ? Time.time >= c.until
 				: w is Coroutine n ? n.done
 				: w is AsyncOperation a ? a.isDone
@@ -265,7 +265,6 @@ static class Engine {
 			while (Time.fixedDeltaTime > 0 && fixedAcc >= Time.fixedDeltaTime) {
 				fixedAcc -= Time.fixedDeltaTime;
 				Time.inFixed = true;
-				Time.fixedTime += Time.fixedDeltaTime;
 				Starts();
 				Each("FixedUpdate");
 				Tick(true);
@@ -278,7 +277,6 @@ static class Engine {
 			RunCos(0);
 			Tick(false);
 			Each("LateUpdate");
-			RunCos(2);
 			Predicate<KeyValuePair<Object, float>> due = d => d.Value < 0 || Time.time >= d.Value;
 			List<KeyValuePair<Object, float>> dying = destroys.FindAll(due);
 			destroys.RemoveAll(due);
@@ -314,7 +312,6 @@ static class Engine {
 		foreach (GameObject g in objects.ToArray()) if (!g.m_dead && g.m_tr.m_parent == null && !g.keep && !g.asset) Kill(g);
 		Application.loadedLevel = index;
 		Application.loadedLevelName = scenes[index].Key;
-		Time.levelStart = Time.time;
 		building = true;
 		try { scenes[index].Value(); } catch (Exception e) { Debug.LogException(e); } finally { building = false; }
 		Sync();
@@ -322,7 +319,9 @@ static class Engine {
 	internal static void Reset() {
 		loads.Clear();
 		destroys.Clear();
-		foreach (GameObject g in objects.ToArray()) if (!g.m_dead && g.m_tr.m_parent == null) Kill(g);
+		for (int n = 0; n < 3 && objects.Count > 0; n++)
+			foreach (GameObject g in objects.ToArray()) if (!g.m_dead && g.m_tr.m_parent == null) Kill(g);
+		foreach (GameObject g in objects) { g.m_dead = true; foreach (Component c in g.comps) c.m_dead = true; }
 		objects.Clear();
 		cos.Clear();
 		invokes.Clear();
@@ -330,8 +329,6 @@ static class Engine {
 		Input.Reset();
 		Screen.Reset();
 		Physics.Reset();
-		AudioListener.volume = 1;
-		AudioListener.pause = false;
 		Application.loadedLevel = -1;
 		Application.loadedLevelName = "";
 		Application.quit = false;
@@ -346,7 +343,7 @@ static class Engine {
 		if (!orig) throw new ArgumentException("The Object you want to instantiate is null.");
 		GameObject src = orig as GameObject ?? (orig as Component)?.m_go;
 		if (src == null) { Object o = orig.Copy(); o.name = orig.name + "(Clone)"; return o; }
-		Dictionary<Object, Object> map = new Dictionary<Object, Object>();
+		Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
 		bool wasBuilding = building;
 		building = true;
 		GameObject copy;

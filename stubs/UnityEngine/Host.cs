@@ -31,18 +31,18 @@ public static class Host {
 	public static void Axis(string name, float value) { Input.SetAxis(name, value); }
 	public static void Mouse(float x, float y) { Input.SetMouse(x, y); }
 	public static void Joystick(string name) { Input.AddJoystick(name); }
-	// OnTriggerEnter/Stay/Exit: target's scripts get other's collider (one is added if missing) and
-	// other's scripts get target's; OnCollisionEnter/Stay/Exit: each side gets a Collision naming the other.
+	// Between two active objects. OnTriggerEnter/Stay/Exit: target's scripts get other's collider (one is
+	// added if missing) and other's get target's; OnCollisionEnter/Stay/Exit: each gets a Collision naming the other.
 	public static void Contact(string message, GameObject target, GameObject other) {
-		if (!target || !other) return;
+		if (!target || !other || !target.activeInHierarchy || !other.activeInHierarchy) return;
 		if (message.StartsWith("OnTrigger")) {
 			Collider tc = ColliderOf(target), oc = ColliderOf(other);
-			Engine.Send(target, message, oc, true, SendMessageOptions.DontRequireReceiver);
-			Engine.Send(other, message, tc, true, SendMessageOptions.DontRequireReceiver);
+			Engine.Send(target, message, oc, SendMessageOptions.DontRequireReceiver);
+			Engine.Send(other, message, tc, SendMessageOptions.DontRequireReceiver);
 		} else {
 			Collision a = Hit(other, target), b = Hit(target, other);
-			Engine.Send(target, message, a, true, SendMessageOptions.DontRequireReceiver);
-			Engine.Send(other, message, b, true, SendMessageOptions.DontRequireReceiver);
+			Engine.Send(target, message, a, SendMessageOptions.DontRequireReceiver);
+			Engine.Send(other, message, b, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 	// Marks an object made by a scene builder as a prefab: outside the scene (no life cycle, not
@@ -52,11 +52,9 @@ public static class Host {
 	static Collider ColliderOf(GameObject g) { Collider c = g.collider; return c ? c : g.AddComponent<SphereCollider>(); }
 	static Collision Hit(GameObject other, GameObject self) {
 		Rigidbody r = other.rigidbody, s = self.rigidbody;
-		Vector3 p = other.transform.position, q = self.transform.position;
 		return new Collision {
 			gameObject = other, collider = other.collider, transform = other.transform, rigidbody = r,
-			relativeVelocity = (r ? r.velocity : Vector3.zero) - (s ? s.velocity : Vector3.zero),
-			contacts = new[] { new ContactPoint { point = (p + q) / 2, normal = (q - p).normalized, thisCollider = self.collider, otherCollider = other.collider } }
+			relativeVelocity = (r ? r.velocity : Vector3.zero) - (s ? s.velocity : Vector3.zero)
 		};
 	}
 }

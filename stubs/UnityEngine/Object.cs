@@ -32,17 +32,6 @@ public class Object {
 		GameObject g = obj as GameObject ?? (obj is Component c ? c.gameObject : null);
 		if (g) g.transform.root.gameObject.keep = true;
 	}
-	public static Object FindObjectOfType(Type type) { Object[] all = FindObjectsOfType(type); return all.Length > 0 ? all[0] : null; }
-	public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-	public static Object[] FindObjectsOfType(Type type) {
-		List<Object> r = new List<Object>();
-		foreach (GameObject g in Engine.objects.ToArray()) {
-			if (!g.activeInHierarchy || !Engine.InScene(g)) continue;
-			if (type.IsInstanceOfType(g)) r.Add(g);
-			foreach (Component c in g.comps) if (type.IsInstanceOfType(c)) r.Add(c);
-		}
-		return r.ToArray();
-	}
 }
 
 public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
@@ -62,20 +51,18 @@ public sealed class GameObject : Object {
 		comps.Add(m_tr);
 		Engine.objects.Add(this);
 	}
-	public GameObject(string name, params Type[] components) : this(name) { foreach (Type t in components) AddComponent(t); }
 
 	public Transform transform { get { return m_tr; } }
 	public GameObject gameObject { get { return this; } }
 	public bool activeSelf { get { return m_active; } }
-	public bool activeInHierarchy { get { return m_active && !m_dead && (m_tr.m_parent == null || m_tr.m_parent.m_go.activeInHierarchy); } }
 	public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
+	public bool activeInHierarchy { get { return m_active && !m_dead && (m_tr.m_parent == null || m_tr.m_parent.m_go.activeInHierarchy); } }
 	public void SetActive(bool value) {
 		if (m_active == value) return;
 		bool was = activeInHierarchy;
 		m_active = value;
 		Engine.ActiveChanged(this, was);
 	}
-	public bool CompareTag(string t) { return tag == t; }
 
 	public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 	public Component AddComponent(Type type) {
@@ -97,55 +84,26 @@ public sealed class GameObject : Object {
 		foreach (Component c in comps) if (!c.m_dead && type.IsInstanceOfType(c)) return c;
 		return null;
 	}
-	public Component GetComponent(string type) {
-		foreach (Component c in comps) if (!c.m_dead && c.GetType().Name == type) return c;
-		return null;
-	}
-	public T[] GetComponents<T>() where T : Component { return Cast<T>(GetComponents(typeof(T))); }
-	public Component[] GetComponents(Type type) { return Collect(type, false, false, false).ToArray(); }
-	public T GetComponentInChildren<T>() where T : Component { return (T)GetComponentInChildren(typeof(T)); }
-	public Component GetComponentInChildren(Type type) { List<Component> l = Collect(type, true, false, true); return l.Count > 0 ? l[0] : null; }
-	public T[] GetComponentsInChildren<T>() where T : Component { return GetComponentsInChildren<T>(false); }
-	public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return Cast<T>(GetComponentsInChildren(typeof(T), includeInactive)); }
-	public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
-	public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return Collect(type, true, includeInactive, false).ToArray(); }
-	public T GetComponentInParent<T>() where T : Component {
-		for (Transform t = m_tr; t != null; t = t.m_parent)
-			if (t.m_go.activeInHierarchy) { T c = t.m_go.GetComponent<T>(); if (c) return c; }
-		return null;
-	}
-	public T[] GetComponentsInParent<T>(bool includeInactive = false) where T : Component {
-		List<T> r = new List<T>();
-		for (Transform t = m_tr; t != null; t = t.m_parent)
-			if (includeInactive || t.m_go.activeInHierarchy) r.AddRange(t.m_go.GetComponents<T>());
-		return r.ToArray();
-	}
-	static T[] Cast<T>(Component[] a) { T[] r = new T[a.Length]; Array.Copy(a, r, a.Length); return r; }
-	List<Component> Collect(Type type, bool deep, bool inactive, bool first) {
+	public Component GetComponent(string type) { return comps.Find(c => !c.m_dead && c.GetType().Name == type); }
+	public T[] GetComponents<T>() where T : Component { return comps.FindAll(c => !c.m_dead && c is T).ConvertAll(c => (T)c).ToArray(); }
+	// Children searches look at active objects only unless includeInactive is set (this object included).
+	public T GetComponentInChildren<T>() where T : Component { List<Component> l = Collect(typeof(T), false, true); return l.Count > 0 ? (T)l[0] : null; }
+	public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component { return Collect(typeof(T), includeInactive, false).ConvertAll(c => (T)c).ToArray(); }
+	public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return Collect(type, includeInactive, false).ToArray(); }
+	List<Component> Collect(Type type, bool inactive, bool first) {
 		List<Component> r = new List<Component>();
-		Collect(type, deep, inactive, first, r);
+		Collect(type, inactive, first, r);
 		return r;
 	}
-	void Collect(Type type, bool deep, bool inactive, bool first, List<Component> r) {
-		if (deep && !inactive && !activeInHierarchy) return;
+	void Collect(Type type, bool inactive, bool first, List<Component> r) {
+		if (!inactive && !activeInHierarchy) return;
 		foreach (Component c in comps) if (!c.m_dead && type.IsInstanceOfType(c)) { r.Add(c); if (first) return; }
-		if (deep) foreach (Transform t in m_tr.kids.ToArray()) { t.m_go.Collect(type, true, inactive, first, r); if (first && r.Count > 0) return; }
+		foreach (Transform t in m_tr.kids.ToArray()) { t.m_go.Collect(type, inactive, first, r); if (first && r.Count > 0) return; }
 	}
 
-	public void SendMessage(string methodName) { Engine.Send(this, methodName, null, false, SendMessageOptions.RequireReceiver); }
-	public void SendMessage(string methodName, object value) { Engine.Send(this, methodName, value, true, SendMessageOptions.RequireReceiver); }
-	public void SendMessage(string methodName, object value, SendMessageOptions options) { Engine.Send(this, methodName, value, true, options); }
-	public void SendMessage(string methodName, SendMessageOptions options) { Engine.Send(this, methodName, null, false, options); }
-	public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
-		bool any = false;
-		foreach (Transform t in m_tr.All()) any |= Engine.Send(t.m_go, methodName, value, value != null, SendMessageOptions.DontRequireReceiver);
-		if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-	}
-	public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
-		bool any = false;
-		for (Transform t = m_tr; t != null; t = t.m_parent) any |= Engine.Send(t.m_go, methodName, value, value != null, SendMessageOptions.DontRequireReceiver);
-		if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessageUpwards " + methodName + " has no receiver!");
-	}
+	public void SendMessage(string methodName) { Engine.Send(this, methodName, null, SendMessageOptions.RequireReceiver); }
+	public void SendMessage(string methodName, object value) { Engine.Send(this, methodName, value, SendMessageOptions.RequireReceiver); }
+	public void SendMessage(string methodName, object value, SendMessageOptions options) { Engine.Send(this, methodName, value, options); }
 
 	// Finds an active object by name, or by a path "a/b/c" (a leading '/' anchors it at a root).
 	public static GameObject Find(string name) {
@@ -173,7 +131,6 @@ public class Component : Object {
 	public Transform transform { get { return m_go.m_tr; } }
 	public override string name { get { return m_go.name; } set { m_go.name = value; } }
 	public string tag { get { return m_go.tag; } set { m_go.tag = value; } }
-	public bool CompareTag(string t) { return m_go.tag == t; }
 	internal virtual void EngineEnable() { }
 	internal virtual void EngineDisable() { }
 
@@ -186,37 +143,22 @@ public class Component : Object {
 	public ParticleSystem particleSystem { get { return m_go.particleSystem; } }
 
 	public T GetComponent<T>() where T : Component { return m_go.GetComponent<T>(); }
-	public Component GetComponent(Type type) { return m_go.GetComponent(type); }
-	public Component GetComponent(string type) { return m_go.GetComponent(type); }
 	public T[] GetComponents<T>() where T : Component { return m_go.GetComponents<T>(); }
-	public Component[] GetComponents(Type type) { return m_go.GetComponents(type); }
 	public T GetComponentInChildren<T>() where T : Component { return m_go.GetComponentInChildren<T>(); }
-	public Component GetComponentInChildren(Type type) { return m_go.GetComponentInChildren(type); }
-	public T[] GetComponentsInChildren<T>() where T : Component { return m_go.GetComponentsInChildren<T>(false); }
-	public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return m_go.GetComponentsInChildren<T>(includeInactive); }
-	public Component[] GetComponentsInChildren(Type type) { return m_go.GetComponentsInChildren(type, false); }
-	public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return m_go.GetComponentsInChildren(type, includeInactive); }
-	public T GetComponentInParent<T>() where T : Component { return m_go.GetComponentInParent<T>(); }
-	public T[] GetComponentsInParent<T>(bool includeInactive = false) where T : Component { return m_go.GetComponentsInParent<T>(includeInactive); }
+	public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component { return m_go.GetComponentsInChildren<T>(includeInactive); }
+	public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return m_go.GetComponentsInChildren(type, includeInactive); }
 
 	public void SendMessage(string methodName) { m_go.SendMessage(methodName); }
 	public void SendMessage(string methodName, object value) { m_go.SendMessage(methodName, value); }
 	public void SendMessage(string methodName, object value, SendMessageOptions options) { m_go.SendMessage(methodName, value, options); }
-	public void SendMessage(string methodName, SendMessageOptions options) { m_go.SendMessage(methodName, options); }
-	public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_go.BroadcastMessage(methodName, value, options); }
-	public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_go.SendMessageUpwards(methodName, value, options); }
 }
 
 public class Behaviour : Component {
 	internal bool m_enabled = true;
 	public bool enabled { get { return m_enabled; } set { if (m_enabled != value) { m_enabled = value; Engine.EnabledChanged(this); } } }
-	public bool isActiveAndEnabled { get { return m_enabled && m_go.activeInHierarchy; } }
 }
 
 public class MonoBehaviour : Behaviour {
-	public bool useGUILayout = true;
-	public static void print(object message) { Debug.Log(message); }
-
 	public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCo(this, routine, null); }
 	public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 	public Coroutine StartCoroutine(string methodName, object value) {
@@ -229,15 +171,12 @@ public class MonoBehaviour : Behaviour {
 		return e == null ? null : Engine.StartCo(this, e, methodName);
 	}
 	public void StopCoroutine(string methodName) { Engine.StopCos(this, co => co.method == methodName); }
-	public void StopCoroutine(IEnumerator routine) { Engine.StopCos(this, co => co.routine == routine); }
 	public void StopAllCoroutines() { Engine.StopCos(this, co => true); }
 
 	public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1); }
 	public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
 	public void CancelInvoke() { Engine.invokes.RemoveAll(i => ReferenceEquals(i.owner, this)); }
 	public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => ReferenceEquals(i.owner, this) && i.method == methodName); }
-	public bool IsInvoking() { return Engine.invokes.Exists(i => ReferenceEquals(i.owner, this)); }
-	public bool IsInvoking(string methodName) { return Engine.invokes.Exists(i => ReferenceEquals(i.owner, this) && i.method == methodName); }
 }
 
 public class YieldInstruction { }
@@ -246,7 +185,6 @@ public sealed class WaitForSeconds : YieldInstruction {
 	public WaitForSeconds(float seconds) { this.seconds = seconds; }
 }
 public sealed class WaitForFixedUpdate : YieldInstruction { }
-public sealed class WaitForEndOfFrame : YieldInstruction { }
 public sealed class Coroutine : YieldInstruction {
 	internal MonoBehaviour owner;
 	internal IEnumerator routine;
@@ -259,12 +197,4 @@ public sealed class Coroutine : YieldInstruction {
 
 [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-[AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-[AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
-[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute {
-	public RequireComponent(Type type) { }
-	public RequireComponent(Type type, Type type2) { }
-}
 }

@@ -9,8 +9,7 @@ public static class Physics {
 	static HashSet<long> ignored = new HashSet<long>();
 	public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
 	static long Key(int a, int b) { return a < b ? (long)a << 32 | (uint)b : (long)b << 32 | (uint)a; }
-	public static void IgnoreLayerCollision(int layer1, int layer2) { IgnoreLayerCollision(layer1, layer2, true); }
-	public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore) {
+	public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) {
 		if (ignore) ignored.Add(Key(layer1, layer2)); else ignored.Remove(Key(layer1, layer2));
 	}
 	public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignored.Contains(Key(layer1, layer2)); }
@@ -18,22 +17,14 @@ public static class Physics {
 }
 
 public struct LayerMask {
-	static string[] names = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI" };
-	static List<string> layers = new List<string>(names);
-	int mask;
-	public int value { get { return mask; } set { mask = value; } }
-	public static implicit operator int(LayerMask m) { return m.mask; }
-	public static implicit operator LayerMask(int i) { return new LayerMask { mask = i }; }
+	static List<string> layers = new List<string> { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null };
 	// Built-in layers first; every other name gets the next free layer from 8 on, kept for the run.
 	public static int NameToLayer(string layerName) {
-		int i = layers.IndexOf(layerName);
-		if (i >= 0) return i;
-		while (layers.Count < 8) layers.Add(null);
-		if (layers.Count >= 32) return -1;
+		int i = layerName == null ? -1 : layers.IndexOf(layerName);
+		if (i >= 0 || layerName == null || layers.Count >= 32) return i;
 		layers.Add(layerName);
 		return layers.Count - 1;
 	}
-	public static string LayerToName(int layer) { return layer >= 0 && layer < layers.Count ? layers[layer] ?? "" : ""; }
 }
 
 public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
@@ -45,41 +36,22 @@ public enum RigidbodyConstraints {
 }
 
 public sealed class Rigidbody : Component {
-	bool sleeping;
 	public Vector3 velocity { get; set; }
 	public Vector3 angularVelocity { get; set; }
 	public float mass { get; set; } = 1;
 	public float drag { get; set; }
-	public float angularDrag { get; set; } = 0.05f;
 	public bool useGravity { get; set; } = true;
 	public bool isKinematic { get; set; }
-	public bool freezeRotation { get; set; }
 	public RigidbodyConstraints constraints { get; set; }
-	public float maxAngularVelocity { get; set; } = 7;
-	public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-	public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 	public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-	public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z), ForceMode.Force); }
 	public void AddForce(float x, float y, float z, ForceMode mode) { AddForce(new Vector3(x, y, z), mode); }
 	public void AddForce(Vector3 force, ForceMode mode) {
 		if (isKinematic) return;
 		float dt = Time.fixedDeltaTime;
 		velocity += mode == ForceMode.Force ? force / mass * dt : mode == ForceMode.Acceleration ? force * dt : mode == ForceMode.Impulse ? force / mass : force;
-		sleeping = false;
 	}
-	public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) { AddForce(transform.TransformDirection(force), mode); }
-	public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) {
-		if (isKinematic) return;
-		float dt = Time.fixedDeltaTime;
-		angularVelocity += mode == ForceMode.Force ? torque / mass * dt : mode == ForceMode.Acceleration ? torque * dt : mode == ForceMode.Impulse ? torque / mass : torque;
-	}
-	public void MovePosition(Vector3 position) { transform.position = position; }
-	public void MoveRotation(Quaternion rot) { transform.rotation = rot; }
-	public void Sleep() { sleeping = true; velocity = angularVelocity = Vector3.zero; }
-	public void WakeUp() { sleeping = false; }
-	public bool IsSleeping() { return sleeping; }
 	internal void Step(float dt) {
-		if (isKinematic || sleeping) return;
+		if (isKinematic) return;
 		Vector3 v = velocity * Mathf.Max(0, 1 - drag * dt);
 		if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0;
 		if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0;
@@ -92,8 +64,6 @@ public sealed class Rigidbody : Component {
 public class Collider : Component {
 	public bool enabled { get; set; } = true;
 	public bool isTrigger { get; set; }
-	public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
-	public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
 }
 public sealed class BoxCollider : Collider {
 	public Vector3 center { get; set; }
@@ -103,20 +73,8 @@ public sealed class SphereCollider : Collider {
 	public Vector3 center { get; set; }
 	public float radius { get; set; } = 0.5f;
 }
-public sealed class CapsuleCollider : Collider {
-	public Vector3 center { get; set; }
-	public float radius { get; set; } = 0.5f;
-	public float height { get; set; } = 2;
-	public int direction { get; set; } = 1;
-}
 public sealed class MeshCollider : Collider {
 	public Mesh sharedMesh { get; set; }
-	public bool convex { get; set; }
-}
-
-public struct ContactPoint {
-	public Vector3 point, normal;
-	public Collider thisCollider, otherCollider;
 }
 
 public class Collision {
@@ -125,6 +83,5 @@ public class Collision {
 	public Transform transform { get; internal set; }
 	public Rigidbody rigidbody { get; internal set; }
 	public Vector3 relativeVelocity { get; internal set; }
-	public ContactPoint[] contacts { get; internal set; }
 }
 }
