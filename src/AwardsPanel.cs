@@ -84,7 +84,7 @@ public class AwardsPanel : BasePanel {
 			// Each award prefab is searched by child name, so renaming a sprite or label away from
 			// these substrings leaves the field null and the text assignment below throws.
 			awardItem.id = i;
-			foreach (UISprite sp in go.GetComponentsInChildren<UISprite>()) {
+			foreach (UISprite sp in go.GetComponentsInChildren<UISprite>(true)) {
 				if (sp.name.ToUpper ().Contains ("GRAVIICON")) {
 					awardItem.icon = sp;
 				}

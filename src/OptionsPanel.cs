@@ -219,7 +219,7 @@ public class OptionsPanel : BasePanel
 	public void OnSFXSliderChange (float value)
 	{
 		value = Mathf.Min (value, m_masterSlider);
-		if (value != SFXSlider.sliderValue) {
+		if (value != m_sfxSlider) {
 			m_sfxSlider = value;
 			SFXSlider.sliderValue = value;
 			AudioEvent.audioEvent (value, AudioEvent.EventType.SFX);
@@ -229,7 +229,7 @@ public class OptionsPanel : BasePanel
 	public void OnMusicSliderChange (float value)
 	{
 		value = Mathf.Min (value, m_masterSlider);
-		if (value != MusicSlider.sliderValue) {
+		if (value != m_musicSlider) {
 			m_musicSlider = value;
 			MusicSlider.sliderValue = value;
 			AudioEvent.audioEvent (value, AudioEvent.EventType.MUSIC);
