@@ -279,12 +279,18 @@ public static partial class Scenes {
 			b.MainBlob = bossBlob.Add<BossMatter>();
 			b.AimObject = bossCore.transform.Find("BossAimPivot").gameObject;
 		});
-		GameObject bossPiece = Go("BossPiece", boss, 5, 0);
-		GameObject bossPlatform = Go("BossPlatform", boss, 5, -2);
+		// A small piece out of merge reach, stuck to a platform (pushed), and a bigger one further
+		// off (it pulls the boss blob, then merges).
+		GameObject bossPiece = Go("BossPiece", boss, 10, 0);
+		GameObject bossPlatform = Go("BossPlatform", boss, 10, -2);
 		bossPlatform.Add<Rigidbody>();
 		bossPiece.Add<BossMatter>(m => m.MoveableUnit = bossPlatform);
 		bossPiece.Add<Rigidbody>();
 		Go("BossPieceInfluence", bossPiece).Layer("InfluenceCollider").Add<SphereCollider>(c => c.isTrigger = true);
+		GameObject bossRock = Go("BossRock", boss, 20, 0);
+		bossRock.transform.localScale = Vector3.one * 3;
+		bossRock.Add<BossMatter>();
+		Go("BossRockInfluence", bossRock).Layer("InfluenceCollider").Add<SphereCollider>(c => c.isTrigger = true);
 		GameObject push = Go("PushAnimation", null, 240, 0);
 		push.Anim("Anti_Gravi_Push_Right");
 		Trigger("BossPush", null, 235, 0).Add<TriggerBossAnimation>(t => t.antiGravi = push.animation);

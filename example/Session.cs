@@ -199,7 +199,7 @@ public static class Session {
 	}
 
 	/// <summary>Every active object in the scenes: the builders' roots and their children, then
-	/// the player's pieces, in the order they were made.</summary>
+	/// the player's pieces under no parent, in the order they were made.</summary>
 	static List<GameObject> Active() {
 		List<GameObject> all = new List<GameObject>();
 		foreach (GameObject g in Scenes.Roots()) {
@@ -211,7 +211,7 @@ public static class Session {
 				Walk(p.MainBlob.transform, all);
 			}
 			foreach (PlayerMatter m in p.PieceList) {
-				if (m) {
+				if (m && !m.transform.parent) {
 					Walk(m.transform, all);
 				}
 			}

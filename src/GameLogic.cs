@@ -833,7 +833,7 @@ public class GameLogic : MonoBehaviour, OuyaSDK.IMenuButtonUpListener, OuyaSDK.I
 	void SaveScore() {
 		if (Scores == 0) {
 			Scores = GetScore();
-		} else if (Scores > GetScore()) {
+		} else if (Scores < GetScore()) {
 			Scores = GetScore();
 		}
 	}

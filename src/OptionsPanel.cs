@@ -219,9 +219,9 @@ public class OptionsPanel : BasePanel
 	public void OnSFXSliderChange (float value)
 	{
 		value = Mathf.Min (value, m_masterSlider);
+		SFXSlider.sliderValue = value;
 		if (value != m_sfxSlider) {
 			m_sfxSlider = value;
-			SFXSlider.sliderValue = value;
 			AudioEvent.audioEvent (value, AudioEvent.EventType.SFX);
 		}
 	}
@@ -229,9 +229,9 @@ public class OptionsPanel : BasePanel
 	public void OnMusicSliderChange (float value)
 	{
 		value = Mathf.Min (value, m_masterSlider);
+		MusicSlider.sliderValue = value;
 		if (value != m_musicSlider) {
 			m_musicSlider = value;
-			MusicSlider.sliderValue = value;
 			AudioEvent.audioEvent (value, AudioEvent.EventType.MUSIC);
 		}
 	}
