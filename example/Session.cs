@@ -120,7 +120,7 @@ public static class Session {
 				}
 				break;
 			case "wait":
-				// Frames at about 60 a second of real time, as Host.Wait runs them.
+				// Frames at about 60 a second of real time.
 				Stopwatch sw = Stopwatch.StartNew();
 				float seconds = F(a);
 				int n = 0;

@@ -17,23 +17,11 @@ public static class OuyaSDK
 
 	public enum InputAction { KeyDown, KeyUp }
 
-	public interface IGetReceiptsListener
-	{
-		void OuyaGetReceiptsOnSuccess(List<Receipt> receipts);
-		void OuyaGetReceiptsOnFailure(int errorCode, string errorMessage);
-		void OuyaGetReceiptsOnCancel();
-	}
-
-	public interface IPurchaseListener
-	{
-		void OuyaPurchaseOnSuccess(Product product);
-		void OuyaPurchaseOnFailure(int errorCode, string errorMessage);
-		void OuyaPurchaseOnCancel();
-	}
-
+	public interface IGetReceiptsListener { void OuyaGetReceiptsOnSuccess(List<Receipt> receipts); }
+	public interface IPurchaseListener { void OuyaPurchaseOnFailure(int errorCode, string errorMessage); }
 	public interface IMenuButtonUpListener { void OuyaMenuButtonUp(); }
-	public interface IPauseListener { void OuyaOnPause(); }
-	public interface IResumeListener { void OuyaOnResume(); }
+	public interface IPauseListener { }
+	public interface IResumeListener { }
 
 	public class Receipt
 	{
@@ -56,8 +44,6 @@ public static class OuyaSDK
 	static readonly List<IGetReceiptsListener> sReceipts = new List<IGetReceiptsListener>();
 	static readonly List<IPurchaseListener> sPurchase = new List<IPurchaseListener>();
 	static readonly List<IMenuButtonUpListener> sMenu = new List<IMenuButtonUpListener>();
-	static readonly List<IPauseListener> sPause = new List<IPauseListener>();
-	static readonly List<IResumeListener> sResume = new List<IResumeListener>();
 	static readonly List<string> sTestReceipts = new List<string>();
 
 	public static bool IsOUYA()
@@ -74,10 +60,10 @@ public static class OuyaSDK
 	public static void unregisterPurchaseListener(IPurchaseListener l) { sPurchase.Remove(l); }
 	public static void registerMenuButtonUpListener(IMenuButtonUpListener l) { Add(sMenu, l); }
 	public static void unregisterMenuButtonUpListener(IMenuButtonUpListener l) { sMenu.Remove(l); }
-	public static void registerPauseListener(IPauseListener l) { Add(sPause, l); }
-	public static void unregisterPauseListener(IPauseListener l) { sPause.Remove(l); }
-	public static void registerResumeListener(IResumeListener l) { Add(sResume, l); }
-	public static void unregisterResumeListener(IResumeListener l) { sResume.Remove(l); }
+	public static void registerPauseListener(IPauseListener l) { }
+	public static void unregisterPauseListener(IPauseListener l) { }
+	public static void registerResumeListener(IResumeListener l) { }
+	public static void unregisterResumeListener(IResumeListener l) { }
 
 	static void Add<T>(List<T> list, T l) { if (!list.Contains(l)) list.Add(l); }
 
@@ -107,12 +93,6 @@ public static class OuyaSDK
 	public static void AddTestReceipt(string identifier) { sTestReceipts.Add(identifier); }
 	public static void ClearTestReceipts() { sTestReceipts.Clear(); }
 
-	// Host hooks: the system menu button was released; the console paused (true) or resumed (false).
+	// Host hook: the system menu button was released.
 	public static void HostMenuButtonUp() { Each(sMenu, l => l.OuyaMenuButtonUp()); }
-
-	public static void HostPause(bool paused)
-	{
-		if (paused) Each(sPause, l => l.OuyaOnPause());
-		else Each(sResume, l => l.OuyaOnResume());
-	}
 }

@@ -8,22 +8,13 @@ using System.Text.Json;
 
 namespace UnityEngine {
 
-public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-
 public static class Application {
 	internal static bool quit;
 	internal static string url;
 	public static int loadedLevel { get; internal set; } = -1;
 	public static string loadedLevelName { get; internal set; } = "";
-	public static int levelCount { get { int n = 0; foreach (int i in Engine.scenes.Keys) n = Math.Max(n, i + 1); return n; } }
 	public static bool isLoadingLevel { get { return Engine.loads.Count > 0; } }
 	public static bool isEditor { get { return false; } }
-	public static RuntimePlatform platform {
-		get {
-			if (SystemInfo.deviceType == DeviceType.Handheld) return RuntimePlatform.Android;
-			return OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
-		}
-	}
 	public static void LoadLevel(int index) { Engine.RequestLoad(index, null, false); }
 	public static void LoadLevel(string name) { Engine.RequestLoad(-1, name, false); }
 	public static AsyncOperation LoadLevelAsync(int index) { return Engine.RequestLoad(index, null, true); }
@@ -33,12 +24,11 @@ public static class Application {
 	public static void OpenURL(string url) { Application.url = url; }
 }
 
-public sealed class AsyncOperation : YieldInstruction {
+public sealed class AsyncOperation {
 	internal int index, frame;
 	internal bool done, async;
 	public bool isDone { get { return done; } }
 	public float progress { get; internal set; }
-	public bool allowSceneActivation { get; set; } = true;
 }
 
 public static class Time {
@@ -48,31 +38,18 @@ public static class Time {
 	public static float deltaTime { get { return inFixed ? fixedDeltaTime : dt; } }
 	public static float fixedDeltaTime { get; set; } = 0.02f;
 	public static float timeScale { get { return scale; } set { scale = Math.Max(0, value); } }
-	public static float realtimeSinceStartup { get { return (float)Engine.clock.Elapsed.TotalSeconds; } }
 	public static int frameCount { get; internal set; }
 	internal static void Advance(float real) { dt = real * scale; t += dt; }
 	internal static void Reset() { t = dt = 0; scale = 1; fixedDeltaTime = 0.02f; frameCount = 0; inFixed = false; }
 }
 
 public enum KeyCode {
-	None = 0, Backspace = 8, Tab = 9, Clear = 12, Return = 13, Pause = 19, Escape = 27, Space = 32,
-	Quote = 39, Comma = 44, Minus = 45, Period = 46, Slash = 47,
-	Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-	Semicolon = 59, Equals = 61, LeftBracket = 91, Backslash = 92, RightBracket = 93, BackQuote = 96,
-	A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, Delete = 127,
-	Keypad0 = 256, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9, KeypadEnter = 271,
-	UpArrow = 273, DownArrow, RightArrow, LeftArrow, Insert, Home, End, PageUp, PageDown,
-	F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-	RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
-	Mouse0 = 323, Mouse1, Mouse2, Mouse3, Mouse4, Mouse5, Mouse6,
-	JoystickButton0 = 330, JoystickButton1, JoystickButton2, JoystickButton3, JoystickButton4, JoystickButton5, JoystickButton6,
-	JoystickButton7, JoystickButton8, JoystickButton9, JoystickButton10, JoystickButton11, JoystickButton12, JoystickButton13,
-	JoystickButton14, JoystickButton15, JoystickButton16, JoystickButton17, JoystickButton18, JoystickButton19
+	None = 0, Escape = 27, Space = 32, R = 114, X = 120, Mouse0 = 323, Mouse1
 }
 
 // Set by the host for the next frame: a key is down (and held) for one frame and up the frame after.
 public static class Input {
-	static HashSet<KeyCode> queued = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), held = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+	static HashSet<KeyCode> queued = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), held = new HashSet<KeyCode>();
 	static Dictionary<string, float> axes = new Dictionary<string, float>(), nextAxes = new Dictionary<string, float>();
 	static Vector3 mouse, nextMouse;
 	static List<string> sticks = new List<string>();
@@ -81,8 +58,6 @@ public static class Input {
 	internal static void SetMouse(float x, float y) { nextMouse = new Vector3(x, y, 0); }
 	internal static void AddJoystick(string name) { sticks.Add(name); }
 	internal static void NextFrame() {
-		up = new HashSet<KeyCode>(held);
-		up.ExceptWith(queued);
 		down = queued;
 		held = new HashSet<KeyCode>(queued);
 		queued = new HashSet<KeyCode>();
@@ -91,36 +66,29 @@ public static class Input {
 		mouse = nextMouse;
 	}
 	internal static void Reset() {
-		queued.Clear(); down.Clear(); held.Clear(); up.Clear(); axes.Clear(); nextAxes.Clear(); sticks.Clear();
+		queued.Clear(); down.Clear(); held.Clear(); axes.Clear(); nextAxes.Clear(); sticks.Clear();
 		mouse = nextMouse = Vector3.zero;
 	}
 	public static bool GetKey(KeyCode key) { return held.Contains(key); }
 	public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-	public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
-	public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
 	public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
-	public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 	public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out float v) ? v : 0; }
-	public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
 	public static Vector3 mousePosition { get { return mouse; } }
 	public static string[] GetJoystickNames() { return sticks.ToArray(); }
 }
 
 public struct Resolution {
-	public int width, height, refreshRate;
-	public override string ToString() { return width + " x " + height + " @ " + refreshRate + "Hz"; }
+	public int width, height;
 }
 
 public static class Screen {
 	static int w = 1280, h = 720;
-	static Resolution R(int w, int h) { return new Resolution { width = w, height = h, refreshRate = 60 }; }
+	static Resolution R(int w, int h) { return new Resolution { width = w, height = h }; }
 	public static int width { get { return w; } }
 	public static int height { get { return h; } }
-	public static bool fullScreen { get; set; }
 	public static Resolution[] resolutions { get { return new[] { R(640, 480), R(1280, 720), R(1920, 1080) }; } }
-	public static Resolution currentResolution { get { return R(1920, 1080); } }
-	public static void SetResolution(int width, int height, bool fullscreen) { w = width; h = height; fullScreen = fullscreen; }
-	internal static void Reset() { w = 1280; h = 720; fullScreen = false; }
+	public static void SetResolution(int width, int height, bool fullscreen) { w = width; h = height; }
+	internal static void Reset() { w = 1280; h = 720; }
 }
 
 public enum DeviceType { Unknown, Handheld, Console, Desktop }
@@ -162,7 +130,6 @@ public static class PlayerPrefs {
 	public static string GetString(string key, string defaultValue = "") { return S.strings.TryGetValue(key, out string v) ? v : defaultValue; }
 	public static bool HasKey(string key) { return S.ints.ContainsKey(key) || S.floats.ContainsKey(key) || S.strings.ContainsKey(key); }
 	public static void DeleteKey(string key) { Drop(key); }
-	public static void DeleteAll() { s = new Store(); }
 	public static void Save() {
 		string dir = System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(Path));
 		Directory.CreateDirectory(dir);
@@ -179,28 +146,18 @@ public static class Debug {
 
 // No network here: a request is done at once, with an error and no content.
 public sealed class WWW {
-	public WWW(string url) { this.url = url; }
-	public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
-	public string url { get; private set; }
+	public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(); }
 	public bool isDone { get { return true; } }
 	public float progress { get { return 1; } }
 	public string error { get { return "Couldn't resolve host name (no network in this stand-in)"; } }
-	public string text { get { return ""; } }
 	public AssetBundle assetBundle { get { return null; } }
 }
 
-public sealed class AssetBundle : Object {
-	public Object Load(string name) { return null; }
-	public Object[] LoadAll() { return new Object[0]; }
-	public void Unload(bool unloadAllLoadedObjects) { }
-}
+public sealed class AssetBundle : Object { }
 
 public class TextAsset : Object {
 	byte[] data;
 	public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text ?? ""); }
-	public TextAsset(byte[] bytes) { data = bytes ?? new byte[0]; }
-	public string text { get { return Encoding.UTF8.GetString(data); } }
 	public byte[] bytes { get { return (byte[])data.Clone(); } }
-	public override string ToString() { return text; }
 }
 }

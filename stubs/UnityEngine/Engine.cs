@@ -68,7 +68,7 @@ static class Engine {
 		return null;
 	}
 	static void Run(MonoBehaviour b, MethodInfo m, object arg) {
-		if (Invoke(b, m, arg) is IEnumerator e) StartCo(b, e, m.Name);
+		if (Invoke(b, m, arg) is IEnumerator e) StartCo(b, e);
 	}
 	static void Call(Component c, string name) {
 		MonoBehaviour b = c as MonoBehaviour;
@@ -110,14 +110,14 @@ static class Engine {
 	static void SleepComp(Component c) {
 		if (!c.live) return;
 		c.live = false;
-		if (c is MonoBehaviour) Call(c, "OnDisable"); else c.EngineDisable();
+		if (c is MonoBehaviour) Call(c, "OnDisable");
 	}
 	static void Wake(GameObject g) {
 		foreach (Component c in g.comps.ToArray()) WakeComp(c);
 		foreach (Transform t in g.m_tr.kids.ToArray()) if (t.m_go.activeInHierarchy) Wake(t.m_go);
 	}
 	static void Sleep(GameObject g) {
-		foreach (Component c in g.comps.ToArray()) { SleepComp(c); if (c is MonoBehaviour b) StopCos(b, co => true); }
+		foreach (Component c in g.comps.ToArray()) { SleepComp(c); if (c is MonoBehaviour b) StopCos(b); }
 		foreach (Transform t in g.m_tr.kids.ToArray()) Sleep(t.m_go);
 	}
 	internal static void ActiveChanged(GameObject g, bool was) {
@@ -166,7 +166,7 @@ static class Engine {
 	static void Bury(Component c) {
 		if (c.m_dead) return;
 		if (c is MonoBehaviour b) {
-			StopCos(b, co => true);
+			StopCos(b);
 			invokes.RemoveAll(i => ReferenceEquals(i.owner, b));
 			if (b.awoken) Call(b, "OnDestroy");
 		}
@@ -174,13 +174,13 @@ static class Engine {
 	}
 
 	// ---- coroutines and invokes ----
-	internal static Coroutine StartCo(MonoBehaviour b, IEnumerator e, string method) {
+	internal static Coroutine StartCo(MonoBehaviour b, IEnumerator e) {
 		if (e == null) return null;
 		if (!b.m_go.activeInHierarchy) {
 			Debug.LogError("Coroutine couldn't be started because the game object '" + b.name + "' is inactive!");
 			return null;
 		}
-		Coroutine c = new Coroutine { owner = b, routine = e, method = method };
+		Coroutine c = new Coroutine { owner = b, routine = e };
 		cos.Add(c);
 		Step(c);
 		return c;
@@ -200,19 +200,19 @@ static class Engine {
 		cos.Remove(c);
 		foreach (Coroutine p in cos.ToArray()) if (p.wait == (object)c && !p.done) Step(p);
 	}
-	internal static void StopCos(MonoBehaviour b, Predicate<Coroutine> which) {
-		foreach (Coroutine c in cos.ToArray()) if (ReferenceEquals(c.owner, b) && which(c)) { c.done = true; cos.Remove(c); }
+	internal static void StopCos(MonoBehaviour b) {
+		foreach (Coroutine c in cos.ToArray()) if (ReferenceEquals(c.owner, b)) { c.done = true; cos.Remove(c); }
 	}
-	// phase 0: after Update; 1: after a fixed step.
-	static void RunCos(int phase) {
+	// After Update.
+	static void RunCos() {
 		foreach (Coroutine c in cos.ToArray()) {
 			object w = c.wait;
-			if (c.done || (w is WaitForFixedUpdate ? 1 : 0) != phase) continue;
+			if (c.done) continue;
 			bool ready = w is WaitForSeconds ? Time.time >= c.until
 				: w is Coroutine n ? n.done
 				: w is AsyncOperation a ? a.isDone
 				: w is WWW www ? www.isDone
-				: phase > 0 || Time.frameCount > c.frame;
+				: Time.frameCount > c.frame;
 			if (ready) Step(c);
 		}
 	}
@@ -250,7 +250,6 @@ static class Engine {
 				if (!c.live || c.m_dead) continue;
 				if (fixedStep) { if (c is Rigidbody r) r.Step(Time.fixedDeltaTime); }
 				else if (c is Animation a) a.Tick(Time.deltaTime);
-				else if (c is AudioSource s) s.Tick(Time.deltaTime);
 			}
 	}
 	internal static void Frame() {
@@ -268,13 +267,12 @@ static class Engine {
 				Starts();
 				Each("FixedUpdate");
 				Tick(true);
-				RunCos(1);
 				Time.inFixed = false;
 			}
 			Starts();
 			Each("Update");
 			RunInvokes();
-			RunCos(0);
+			RunCos();
 			Tick(false);
 			Each("LateUpdate");
 			Predicate<KeyValuePair<Object, float>> due = d => d.Value < 0 || Time.time >= d.Value;
@@ -283,7 +281,6 @@ static class Engine {
 			foreach (KeyValuePair<Object, float> d in dying) Kill(d.Key);
 			foreach (AsyncOperation op in loads.ToArray()) {
 				if (op.async && op.frame >= Time.frameCount) continue;
-				if (!op.allowSceneActivation) { op.progress = 0.9f; continue; }
 				loads.Remove(op);
 				Load(op.index);
 				op.done = true;

@@ -1,8 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine), written for this project: no rendering, no physics.
 // Host hooks (not engine API): what the console start and the tests use to drive the stand-in.
 using System;
-using System.Diagnostics;
-using System.Threading;
 
 namespace UnityEngine {
 
@@ -17,16 +15,6 @@ public static class Host {
 	// time scale 1, no level loaded; scenes stay registered; PlayerPrefs are read again from the file.
 	public static void Reset() { Engine.Reset(); }
 	public static void Frame() { Engine.Frame(); }
-	// Runs frames at about 60 a second of real time for that many real seconds (at least one).
-	public static void Wait(float seconds) {
-		Stopwatch sw = Stopwatch.StartNew();
-		int n = 0;
-		do {
-			Engine.Frame();
-			double pause = Math.Min(++n / 60.0, seconds) - sw.Elapsed.TotalSeconds;
-			if (pause > 0) Thread.Sleep(TimeSpan.FromSeconds(pause));
-		} while (sw.Elapsed.TotalSeconds < seconds);
-	}
 	public static void Key(KeyCode key) { Input.Press(key); }
 	public static void Axis(string name, float value) { Input.SetAxis(name, value); }
 	public static void Mouse(float x, float y) { Input.SetMouse(x, y); }
@@ -40,7 +28,7 @@ public static class Host {
 			Engine.Send(target, message, oc, SendMessageOptions.DontRequireReceiver);
 			Engine.Send(other, message, tc, SendMessageOptions.DontRequireReceiver);
 		} else {
-			Collision a = Hit(other, target), b = Hit(target, other);
+			Collision a = Hit(other), b = Hit(target);
 			Engine.Send(target, message, a, SendMessageOptions.DontRequireReceiver);
 			Engine.Send(other, message, b, SendMessageOptions.DontRequireReceiver);
 		}
@@ -50,12 +38,8 @@ public static class Host {
 	public static GameObject Prefab(GameObject go) { Engine.MakePrefab(go); return go; }
 
 	static Collider ColliderOf(GameObject g) { Collider c = g.collider; return c ? c : g.AddComponent<SphereCollider>(); }
-	static Collision Hit(GameObject other, GameObject self) {
-		Rigidbody r = other.rigidbody, s = self.rigidbody;
-		return new Collision {
-			gameObject = other, collider = other.collider, transform = other.transform, rigidbody = r,
-			relativeVelocity = (r ? r.velocity : Vector3.zero) - (s ? s.velocity : Vector3.zero)
-		};
+	static Collision Hit(GameObject other) {
+		return new Collision { gameObject = other, transform = other.transform, rigidbody = other.rigidbody };
 	}
 }
 }

@@ -9,18 +9,12 @@ public struct Vector2 {
 	public float x, y;
 	public Vector2(float x, float y) { this.x = x; this.y = y; }
 	public static Vector2 zero { get { return new Vector2(0, 0); } }
-	public static Vector2 one { get { return new Vector2(1, 1); } }
 	public float sqrMagnitude { get { return x * x + y * y; } }
 	public float magnitude { get { return (float)Math.Sqrt(sqrMagnitude); } }
 	public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
 	public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
-	public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-	public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
 	public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
-	public static Vector2 operator *(float d, Vector2 a) { return a * d; }
 	public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
-	public static bool operator ==(Vector2 a, Vector2 b) { return (a - b).sqrMagnitude < 9.99999944E-11f; }
-	public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
 	public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
 	public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
 	public override bool Equals(object o) { return o is Vector2 v && x == v.x && y == v.y; }
@@ -40,8 +34,7 @@ public struct Vector3 {
 	public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
 	public float sqrMagnitude { get { return x * x + y * y + z * z; } }
 	public float magnitude { get { return (float)Math.Sqrt(sqrMagnitude); } }
-	public Vector3 normalized { get { return Normalize(this); } }
-	public static Vector3 Normalize(Vector3 v) { float m = v.magnitude; return m > 1e-5f ? v / m : zero; }
+	public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
 	public static float Magnitude(Vector3 v) { return v.magnitude; }
 	public static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
 	public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
@@ -125,21 +118,19 @@ public struct Quaternion {
 		Vector3 t = 2 * Vector3.Cross(u, v);
 		return v + q.w * t + Vector3.Cross(u, t);
 	}
-	public static bool operator ==(Quaternion a, Quaternion b) { return Dot(a, b) > 0.999999f; }
-	public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
 	public override bool Equals(object o) { return o is Quaternion q && x == q.x && y == q.y && z == q.z && w == q.w; }
 	public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1); }
 	public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w); }
 }
 
 public struct Matrix4x4 {
-	public float m00, m10, m20, m30, m01, m11, m21, m31, m02, m12, m22, m32, m03, m13, m23, m33;
+	public float m00, m11, m22, m33;
 	public static Matrix4x4 identity { get { return new Matrix4x4 { m00 = 1, m11 = 1, m22 = 1, m33 = 1 }; } }
 }
 
 public struct BoneWeight {
-	public float weight0, weight1, weight2, weight3;
-	public int boneIndex0, boneIndex1, boneIndex2, boneIndex3;
+	public float weight0;
+	public int boneIndex0;
 }
 
 public struct Color {
@@ -152,10 +143,6 @@ public struct Color {
 	public static Color white { get { return new Color(1, 1, 1); } }
 	public static Color yellow { get { return new Color(1, 0.921568632f, 0.0156862754f); } }
 	public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f); } }
-	public static Color Lerp(Color x, Color y, float t) {
-		t = Mathf.Clamp01(t);
-		return new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t);
-	}
 	public static bool operator ==(Color x, Color y) {
 		return Math.Abs(x.r - y.r) < 1e-5f && Math.Abs(x.g - y.g) < 1e-5f && Math.Abs(x.b - y.b) < 1e-5f && Math.Abs(x.a - y.a) < 1e-5f;
 	}
@@ -178,7 +165,6 @@ public struct Rect {
 public static class Mathf {
 	public const float PI = (float)Math.PI, Deg2Rad = PI / 180f, Rad2Deg = 180f / PI;
 	public static float Min(float a, float b) { return a < b ? a : b; }
-	public static int Min(int a, int b) { return a < b ? a : b; }
 	public static float Max(float a, float b) { return a > b ? a : b; }
 	public static int Max(int a, int b) { return a > b ? a : b; }
 	public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
@@ -192,7 +178,6 @@ public static class Mathf {
 public static class Random {
 	static System.Random rng = new System.Random();
 	public static float value { get { return (float)rng.NextDouble(); } }
-	public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
 	// Integer overload: max is excluded, and Range(n, n) gives n.
 	public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
 }

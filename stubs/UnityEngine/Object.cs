@@ -10,7 +10,6 @@ public class Object {
 	string m_name = "";
 	internal bool m_dead;
 	public virtual string name { get { return m_name; } set { m_name = value; } }
-	public int GetInstanceID() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 	public static implicit operator bool(Object o) { return !ReferenceEquals(o, null) && !o.m_dead; }
 	public static bool operator ==(Object a, Object b) {
 		bool x = a, y = b;
@@ -18,7 +17,7 @@ public class Object {
 	}
 	public static bool operator !=(Object a, Object b) { return !(a == b); }
 	public override bool Equals(object o) { return o is Object b ? this == b : o == null && !this; }
-	public override int GetHashCode() { return GetInstanceID(); }
+	public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 	public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 	internal virtual Object Copy() { Object o = (Object)MemberwiseClone(); o.m_dead = false; return o; }
 
@@ -26,7 +25,6 @@ public class Object {
 	public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Clone(original, true, position, rotation); }
 	public static void Destroy(Object obj) { Destroy(obj, 0); }
 	public static void Destroy(Object obj, float t) { if (obj) Engine.destroys.Add(new KeyValuePair<Object, float>(obj, t <= 0 ? -1 : Time.time + t)); }
-	public static void DestroyImmediate(Object obj) { Engine.Kill(obj); }
 	public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Engine.Kill(obj); }
 	public static void DontDestroyOnLoad(Object obj) {
 		GameObject g = obj as GameObject ?? (obj is Component c ? c.gameObject : null);
@@ -43,7 +41,6 @@ public sealed class GameObject : Object {
 	public int layer;
 	public string tag { get; set; } = "Untagged";
 
-	public GameObject() : this("New Game Object") { }
 	public GameObject(string name) {
 		this.name = name;
 		m_tr = new Transform();
@@ -55,7 +52,6 @@ public sealed class GameObject : Object {
 	public Transform transform { get { return m_tr; } }
 	public GameObject gameObject { get { return this; } }
 	public bool activeSelf { get { return m_active; } }
-	public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 	public bool activeInHierarchy { get { return m_active && !m_dead && (m_tr.m_parent == null || m_tr.m_parent.m_go.activeInHierarchy); } }
 	public void SetActive(bool value) {
 		if (m_active == value) return;
@@ -75,17 +71,12 @@ public sealed class GameObject : Object {
 	public Renderer renderer { get { return GetComponent<Renderer>(); } }
 	public Collider collider { get { return GetComponent<Collider>(); } }
 	public Animation animation { get { return GetComponent<Animation>(); } }
-	public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-	public Camera camera { get { return GetComponent<Camera>(); } }
-	public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 
 	public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
 	public Component GetComponent(Type type) {
 		foreach (Component c in comps) if (!c.m_dead && type.IsInstanceOfType(c)) return c;
 		return null;
 	}
-	public Component GetComponent(string type) { return comps.Find(c => !c.m_dead && c.GetType().Name == type); }
-	public T[] GetComponents<T>() where T : Component { return comps.FindAll(c => !c.m_dead && c is T).ConvertAll(c => (T)c).ToArray(); }
 	// Children searches look at active objects only unless includeInactive is set (this object included).
 	public T GetComponentInChildren<T>() where T : Component { List<Component> l = Collect(typeof(T), false, true); return l.Count > 0 ? (T)l[0] : null; }
 	public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component { return Collect(typeof(T), includeInactive, false).ConvertAll(c => (T)c).ToArray(); }
@@ -117,11 +108,6 @@ public sealed class GameObject : Object {
 		}
 		return null;
 	}
-	public static GameObject FindWithTag(string tag) { GameObject[] a = FindGameObjectsWithTag(tag); return a.Length > 0 ? a[0] : null; }
-	public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-	public static GameObject[] FindGameObjectsWithTag(string tag) {
-		return Engine.objects.FindAll(g => g.tag == tag && g.activeInHierarchy && Engine.InScene(g)).ToArray();
-	}
 }
 
 public class Component : Object {
@@ -132,25 +118,18 @@ public class Component : Object {
 	public override string name { get { return m_go.name; } set { m_go.name = value; } }
 	public string tag { get { return m_go.tag; } set { m_go.tag = value; } }
 	internal virtual void EngineEnable() { }
-	internal virtual void EngineDisable() { }
 
 	public Rigidbody rigidbody { get { return m_go.rigidbody; } }
 	public Renderer renderer { get { return m_go.renderer; } }
 	public Collider collider { get { return m_go.collider; } }
 	public Animation animation { get { return m_go.animation; } }
-	public AudioSource audio { get { return m_go.audio; } }
-	public Camera camera { get { return m_go.camera; } }
-	public ParticleSystem particleSystem { get { return m_go.particleSystem; } }
 
 	public T GetComponent<T>() where T : Component { return m_go.GetComponent<T>(); }
-	public T[] GetComponents<T>() where T : Component { return m_go.GetComponents<T>(); }
 	public T GetComponentInChildren<T>() where T : Component { return m_go.GetComponentInChildren<T>(); }
 	public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component { return m_go.GetComponentsInChildren<T>(includeInactive); }
 	public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return m_go.GetComponentsInChildren(type, includeInactive); }
 
-	public void SendMessage(string methodName) { m_go.SendMessage(methodName); }
 	public void SendMessage(string methodName, object value) { m_go.SendMessage(methodName, value); }
-	public void SendMessage(string methodName, object value, SendMessageOptions options) { m_go.SendMessage(methodName, value, options); }
 }
 
 public class Behaviour : Component {
@@ -159,7 +138,7 @@ public class Behaviour : Component {
 }
 
 public class MonoBehaviour : Behaviour {
-	public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCo(this, routine, null); }
+	public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCo(this, routine); }
 	public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 	public Coroutine StartCoroutine(string methodName, object value) {
 		System.Reflection.MethodInfo m = Engine.Method(GetType(), methodName, value);
@@ -168,27 +147,21 @@ public class MonoBehaviour : Behaviour {
 			return null;
 		}
 		IEnumerator e = (IEnumerator)Engine.Invoke(this, m, value);
-		return e == null ? null : Engine.StartCo(this, e, methodName);
+		return e == null ? null : Engine.StartCo(this, e);
 	}
-	public void StopCoroutine(string methodName) { Engine.StopCos(this, co => co.method == methodName); }
-	public void StopAllCoroutines() { Engine.StopCos(this, co => true); }
+	public void StopAllCoroutines() { Engine.StopCos(this); }
 
-	public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1); }
 	public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
 	public void CancelInvoke() { Engine.invokes.RemoveAll(i => ReferenceEquals(i.owner, this)); }
-	public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => ReferenceEquals(i.owner, this) && i.method == methodName); }
 }
 
-public class YieldInstruction { }
-public sealed class WaitForSeconds : YieldInstruction {
+public sealed class WaitForSeconds {
 	internal float seconds;
 	public WaitForSeconds(float seconds) { this.seconds = seconds; }
 }
-public sealed class WaitForFixedUpdate : YieldInstruction { }
-public sealed class Coroutine : YieldInstruction {
+public sealed class Coroutine {
 	internal MonoBehaviour owner;
 	internal IEnumerator routine;
-	internal string method;
 	internal object wait;
 	internal float until;
 	internal int frame;

@@ -34,37 +34,22 @@ public class Shader : Object {
 
 public class Material : Object {
 	internal Renderer owner;
-	Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>(), scales = new Dictionary<string, Vector2>();
-	public Material(Shader shader) { this.shader = shader; }
+	Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
+	public Material(Shader shader) { }
 	public Material(Material source) {
 		name = source.name;
-		shader = source.shader;
 		color = source.color;
-		mainTexture = source.mainTexture;
 		renderQueue = source.renderQueue;
 		offsets = new Dictionary<string, Vector2>(source.offsets);
-		scales = new Dictionary<string, Vector2>(source.scales);
 	}
 	internal override Object Copy() { return new Material(this); }
-	public Shader shader { get; set; }
 	public int renderQueue { get; set; } = 2000;
 	public Color color { get; set; } = Color.white;
-	public Texture mainTexture { get; set; }
-	public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-	public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
 	public void SetTextureOffset(string propertyName, Vector2 offset) { offsets[propertyName] = offset; }
 	public Vector2 GetTextureOffset(string propertyName) { return offsets.TryGetValue(propertyName, out Vector2 v) ? v : Vector2.zero; }
-	public void SetTextureScale(string propertyName, Vector2 scale) { scales[propertyName] = scale; }
-	public Vector2 GetTextureScale(string propertyName) { return scales.TryGetValue(propertyName, out Vector2 v) ? v : Vector2.one; }
 }
 
-public class Texture : Object {
-	public int width { get; set; }
-	public int height { get; set; }
-}
-public class Texture2D : Texture {
-	public Texture2D(int width, int height) { this.width = width; this.height = height; }
-}
+public class Texture : Object { }
 
 // Stores real arrays; the getters hand out copies, as the engine does.
 public sealed class Mesh : Object {
@@ -104,22 +89,13 @@ public sealed class MeshFilter : Component {
 
 public sealed class ParticleSystem : Component {
 	public bool enableEmission { get; set; } = true;
-	public bool playOnAwake { get; set; } = true;
-	public bool isPlaying { get; private set; }
-	public void Play() { isPlaying = true; }
-	public void Stop() { isPlaying = false; }
-	internal override void EngineEnable() { if (playOnAwake) Play(); }
 }
-
-public enum WrapMode { Default = 0, Once = 1, Loop = 2 }
 
 public sealed class AnimationClip : Object {
 	float len;
-	public AnimationClip() { }
 	// Stand-in constructor for scene builders: a clip with a name and a length in seconds.
 	public AnimationClip(string name, float length) { this.name = name; len = length; }
 	public float length { get { return len; } }
-	public WrapMode wrapMode { get; set; }
 }
 
 [Serializable]
@@ -132,7 +108,7 @@ public sealed class AnimationState {
 	public float length { get { return clip != null ? clip.length : 0; } }
 }
 
-// Clips play for their length (WrapMode.Loop ones until stopped); PlayQueued waits for the current ones.
+// Clips play for their length; PlayQueued waits for the current ones.
 public sealed class Animation : Behaviour, IEnumerable {
 	List<AnimationState> states = new List<AnimationState>();
 	List<string> queue = new List<string>();
@@ -144,7 +120,6 @@ public sealed class Animation : Behaviour, IEnumerable {
 		states.Add(new AnimationState { clip = clip, name = newName });
 	}
 	public bool isPlaying { get { return states.Exists(s => s.enabled); } }
-	public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
 	public bool Play() {
 		if (clip == null) return false;
 		AnimationState s = states.Find(x => x.clip == clip);
@@ -172,7 +147,7 @@ public sealed class Animation : Behaviour, IEnumerable {
 		foreach (AnimationState s in states) {
 			if (!s.enabled) continue;
 			s.time += dt * s.speed;
-			if ((s.clip == null || s.clip.wrapMode != WrapMode.Loop) && (s.speed >= 0 ? s.time >= s.length : s.time <= 0)) { s.enabled = false; s.time = 0; }
+			if (s.speed >= 0 ? s.time >= s.length : s.time <= 0) { s.enabled = false; s.time = 0; }
 		}
 		if (!isPlaying && queue.Count > 0) {
 			List<string> rest = queue.GetRange(1, queue.Count - 1);
@@ -184,40 +159,18 @@ public sealed class Animation : Behaviour, IEnumerable {
 }
 
 public sealed class AudioClip : Object {
-	float len;
-	public AudioClip() { }
 	// Stand-in constructor for scene builders: a clip with a name and a length in seconds.
-	public AudioClip(string name, float length) { this.name = name; len = length; }
-	public float length { get { return len; } }
+	public AudioClip(string name, float length) { this.name = name; }
 }
 
 public sealed class AudioSource : Behaviour {
-	bool playing;
-	float time;
-	public AudioClip clip { get; set; }
 	public bool mute { get; set; }
-	public bool loop { get; set; }
-	public bool playOnAwake { get; set; } = true;
-	public float volume { get; set; } = 1;
-	public bool isPlaying { get { return playing; } }
 	// Stand-in only: the clip that the last PlayOneShot was given.
 	public AudioClip lastOneShot { get; private set; }
-	public void Play() { if (clip != null) { playing = true; time = 0; } }
-	public void Stop() { playing = false; }
 	public void PlayOneShot(AudioClip clip) { lastOneShot = clip; }
-	internal void Tick(float dt) {
-		if (!playing || clip == null) return;
-		time += dt;
-		if (time >= clip.length) { if (loop) time = 0; else playing = false; }
-	}
-	internal override void EngineEnable() { if (playOnAwake) Play(); }
-	internal override void EngineDisable() { Stop(); }
 }
 
 public sealed class Camera : Behaviour {
-	public float fieldOfView { get; set; } = 60;
-	public bool orthographic { get; set; }
-	public float orthographicSize { get; set; } = 5;
 	// The first enabled camera on an active object tagged "MainCamera".
 	public static Camera main {
 		get {

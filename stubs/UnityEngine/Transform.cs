@@ -1,11 +1,10 @@
 // Stand-in for the Unity engine (UnityEngine), written for this project: no rendering, no physics.
 // Transform with a real parent chain: world position, rotation and scale are computed through parents.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine {
 
-public class Transform : Component, IEnumerable {
+public class Transform : Component {
 	internal Vector3 lp, ls = Vector3.one;
 	internal Quaternion lr = Quaternion.identity;
 	internal Transform m_parent;
@@ -49,7 +48,6 @@ public class Transform : Component, IEnumerable {
 	public Transform root { get { Transform t = this; while (t.m_parent != null) t = t.m_parent; return t; } }
 	public int childCount { get { return kids.Count; } }
 	public Transform GetChild(int index) { return kids[index]; }
-	public IEnumerator GetEnumerator() { return kids.ToArray().GetEnumerator(); }
 	// A child by name, or by a path "a/b" below this transform; inactive children count.
 	public Transform Find(string name) {
 		Transform t = this;
