@@ -158,6 +158,8 @@ public static partial class Scenes {
 			Go("mesh_panel", f).Show("panel", "trim");
 			Go(i == 0 ? "ptcl_red_up" : i == 1 ? "ptcl_blue_down" : "ptcl_red_up", f).Add<ParticleSystem>();
 		}
+		// The field that the activate switch turns on starts off.
+		fields[0].gameObject.SetActive(false);
 		GameObject swapPrefab = Prefab("ptcl_blue_down");
 		swapPrefab.Add<ParticleSystem>();
 		MultiSwitch.ActionTypes[] actions = { MultiSwitch.ActionTypes.ACTIVATE, MultiSwitch.ActionTypes.DEACTIVATE, MultiSwitch.ActionTypes.SWAP };

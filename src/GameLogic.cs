@@ -300,6 +300,7 @@ public class GameLogic : MonoBehaviour, OuyaSDK.IMenuButtonUpListener, OuyaSDK.I
 
 		UpdateZoom();
 		LevelEvent.addEventListener(HandleLevelEvent);
+		AudioEvent.addEventListener(HandleAudioEvent);
 	}
 
 	// Use this for initialization
@@ -897,6 +898,21 @@ public class GameLogic : MonoBehaviour, OuyaSDK.IMenuButtonUpListener, OuyaSDK.I
 			BossEntity.Singleton.ResetBossState(m_bossStartPos);
 	}
 
+	// Master is the listener's volume, music the main camera's source and SFX the player core's.
+	void HandleAudioEvent(float Volume, AudioEvent.EventType Type) {
+		switch (Type) {
+		case AudioEvent.EventType.MASTER:
+			AudioListener.volume = Volume;
+			break;
+		case AudioEvent.EventType.MUSIC:
+			Camera.main.GetComponent<AudioSource>().volume = Volume;
+			break;
+		case AudioEvent.EventType.SFX:
+			playerEntity.CoreAudioSource.volume = Volume;
+			break;
+		}
+	}
+
 	void HandleLevelEvent(string LevelName, int LevelNumber, LevelEvent.LevelState State) {
 		switch (State) {
 		case LevelEvent.LevelState.START:
@@ -913,6 +929,9 @@ public class GameLogic : MonoBehaviour, OuyaSDK.IMenuButtonUpListener, OuyaSDK.I
 			ResetShots();
 			RememberBossState();
 			m_interactives.Clear();
+			HandleAudioEvent(PlayerPrefs.GetFloat("Audio_Master", 1f), AudioEvent.EventType.MASTER);
+			HandleAudioEvent(PlayerPrefs.GetFloat("Audio_Music", 1f), AudioEvent.EventType.MUSIC);
+			HandleAudioEvent(PlayerPrefs.GetFloat("Audio_SFX", 1f), AudioEvent.EventType.SFX);
 
 			GameObject interactives = GameObject.Find("_Interactives");
 			if (null == interactives) {
@@ -1236,6 +1255,7 @@ public class GameLogic : MonoBehaviour, OuyaSDK.IMenuButtonUpListener, OuyaSDK.I
 		OuyaSDK.unregisterResumeListener(this);
 		OuyaSDK.unregisterMenuButtonUpListener(this);
 		LevelEvent.removeEventListener(HandleLevelEvent);
+		AudioEvent.removeEventListener(HandleAudioEvent);
 		OuyaInputManager.OuyaButtonEvent.removeButtonEventListener( HandleButtonEvents );
 		// Key states are reset when the scene goes, so buttons held during the switch do not carry
 		// over.

@@ -304,6 +304,7 @@ public class MenuSystemHandler : MonoBehaviour, OuyaSDK.IGetReceiptsListener {
 		JoystickDetectedPanel.gameObject.SetActive(false);
 		LevelCompletePanel.gameObject.SetActive(false);
 		StoreDisabledPanel.gameObject.SetActive(false);
+		EndGamePanel.gameObject.SetActive(false);
 	}
 	
 	void OnDestroy() {

@@ -109,7 +109,7 @@ public class MultiSwitch : MonoBehaviour
             {
                 if (target)
                 {
-                    Gravity[] gravities = target.GetComponentsInChildren<Gravity>();
+                    Gravity[] gravities = target.GetComponentsInChildren<Gravity>(true);
                     foreach (Gravity gravity in gravities)
                     {
                         m_gravities.Add(gravity);
@@ -338,7 +338,7 @@ public class MultiSwitch : MonoBehaviour
 
                 if (AnimateOnTarget == false)
                 {
-                    Gravity[] gravities = targetObj.GetComponentsInChildren<Gravity>();
+                    Gravity[] gravities = targetObj.GetComponentsInChildren<Gravity>(true);
 
                     foreach (Gravity gravity in gravities)
                     {

@@ -30,6 +30,10 @@ public class OptionsPanel : BasePanel
 	{
 		UIEventListener.Get (TabButtons [0]).onClick = showAudio;
 		UIEventListener.Get (TabButtons [1]).onClick = showInput;
+		//start from the saved volumes, master first so that its cap comes before the others
+		MasterSlider.sliderValue = PlayerPrefs.GetFloat ("Audio_Master", 1f);
+		MusicSlider.sliderValue = PlayerPrefs.GetFloat ("Audio_Music", 1f);
+		SFXSlider.sliderValue = PlayerPrefs.GetFloat ("Audio_SFX", 1f);
 	}
 	
 	public override void OnEnable ()

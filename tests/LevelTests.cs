@@ -117,7 +117,8 @@ public class LevelTests : Fixture {
 		Assert.Equal("Level02", Application.loadedLevelName);
 	}
 
-	// Job 12: finishing the last level shows the end panel, which leads back to the menu.
+	// Job 12: finishing the last level shows the end panel, which leads back to the menu; a menu
+	// opened over it hides it.
 	[Fact]
 	public void EndOfGame_ReturnsToMenu() {
 		Start("Level40");
@@ -125,6 +126,8 @@ public class LevelTests : Fixture {
 		string s = Run("click Continue", "wait 0.1", "show");
 		Assert.Contains("scene MainMenu", s);
 		Assert.Contains("panel MainMenuPanel", s);
+		Start("Level40");
+		Assert.DoesNotContain("panel EndGamePanel", Run("enter Finish", "wait 0.05", "key Escape", "show"));
 	}
 
 	// Job 13: switches deactivate and swap their fields, a swap reverts on a respawn before its
@@ -138,7 +141,7 @@ public class LevelTests : Fixture {
 		Assert.Equal(-500f, flip.Amount);
 		Assert.False(Find("GravityFlip").transform.Find("ptcl_red_up").gameObject.activeSelf);
 		Assert.Equal(new[] { "swap_panel", "swap_trim" }, Array.ConvertAll(Find("GravityFlip").transform.Find("mesh_panel").renderer.sharedMaterials, m => m.name));
-		Run("enter GravityUp", "wait 0.1");
+		Run("enter SwitchActivate", "enter GravityUp", "wait 0.1");
 		Assert.True(Blob().rigidbody.velocity.y > 0);
 		Run("exit GravityUp", "enter Death", "wait 1.2");
 		Assert.Equal(500f, flip.Amount);
@@ -146,11 +149,12 @@ public class LevelTests : Fixture {
 		Assert.Null(Find("GravityDown"));
 	}
 
-	// Job 13: timed things: an activate switch reverts after its seconds; the emitter and the
-	// burner start off and come on after their off time.
+	// Job 13: timed things: an activate switch turns its field on, off after its seconds and on
+	// again; the emitter and the burner start off and come on after their off time.
 	[Fact]
 	public void Mechanics_TimedSwitchEmitterAndBurner() {
 		Start("Level01");
+		Assert.Null(Find("GravityUp"));
 		Run("enter SwitchActivate", "wait 0.5");
 		Assert.NotNull(Find("GravityUp"));
 		Assert.Null(Find("TeslaBeam"));
@@ -162,6 +166,8 @@ public class LevelTests : Fixture {
 		Assert.NotNull(Find("BurnerFlame"));
 		Run("wait 0.5");
 		Assert.Null(Find("GravityUp"));
+		Run("enter SwitchActivate");
+		Assert.NotNull(Find("GravityUp"));
 	}
 
 	// Job 13: neutralizers, the grate split, reverse polarity, non-stick, bounds, rotating and
@@ -180,9 +186,10 @@ public class LevelTests : Fixture {
 		Assert.True(Blob().rigidbody.velocity.y > 0);
 		Run("enter ReversePolarity SubMatter", "wait 0.3");
 		Assert.True(Blob("SubMatter").GetMatterState(PlayerMatter.MatterState.reversePolarity));
+		float x = Blob("SubMatter").transform.position.x;
 		Run("hit NonStick SubMatter", "wait 0.2");
 		Assert.True(Blob("SubMatter").GetMatterState(PlayerMatter.MatterState.reverseMitosis));
-		Assert.True(Blob("SubMatter").transform.position.x < 160);
+		Assert.True(Blob("SubMatter").transform.position.x < x);
 		Assert.Equal(199.5f, Find("BoundedBox").transform.position.x);
 		Assert.NotEqual(Quaternion.identity, Find("RotatingProp").transform.rotation);
 		Run("enter AnimationTrigger", "enter MaterialSwap", "enter CameraTrigger", "hit SoundWall", "wait 0.1");

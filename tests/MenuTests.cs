@@ -56,14 +56,17 @@ public class MenuTests : Fixture {
 		Directory.Delete(dir, true);
 	}
 
-	// Job 2: D-pad and pointer move the highlight and open each screen; Exit quits.
+	// Job 2: D-pad and pointer move the highlight and open each screen, a hidden button loses its
+	// highlight; Exit quits.
 	[Fact]
 	public void MainMenu_NavigatesToEachScreenAndExits() {
 		Start("MainMenu");
 		Assert.Contains("highlighted 1PLAY", Run("show"));
 		Assert.Contains("highlighted 2LEVELS", Run("pad DPAD_DOWN", "show"));
 		Assert.Contains("panel LevelSelectPanel", Run("pad O", "show"));
-		Assert.Contains("panel MainMenuPanel", Run("pad A", "show"));
+		string s = Run("pad A", "show");
+		Assert.Contains("panel MainMenuPanel", s);
+		Assert.DoesNotContain("highlighted 2LEVELS", s);
 		Assert.Contains("panel OptionsPanel", Run("hover 3OPTIONS", "pad O", "show"));
 		Run("click Back");
 		Assert.Contains("panel AwardsPanel", Run("click 4AWARDS", "show"));
@@ -137,7 +140,8 @@ public class MenuTests : Fixture {
 		Assert.Equal(0.1f, bar.scrollValue, 3);
 	}
 
-	// Job 6: a volume set with the D-pad is saved on apply; the input tab explains this device.
+	// Job 6: a volume set with the D-pad is saved on apply and reaches the sound; the input tab
+	// explains this device.
 	[Theory]
 	[InlineData(null, "DesktopHelp")]
 	[InlineData("ouya", "ControllerHelp")]
@@ -151,6 +155,17 @@ public class MenuTests : Fixture {
 		string s = Run("click InputTab", "show");
 		Assert.Contains("label " + help, s);
 		Assert.Equal(1, s.Split("Help:").Length - 1);
+		Assert.DoesNotContain("highlighted SFXSliderThumb", Run("click AudioTab", "show"));
+		// The next run starts from the saved volumes (saved as quitting does); a level plays them and
+		// each change: master 0.9 caps music, SFX keeps its saved 0.8.
+		PlayerPrefs.Save();
+		Start("Level01", device);
+		AudioSource core = Find("Core").GetComponent<AudioSource>();
+		Assert.Equal(0.8f, core.volume, 3);
+		Run("key Escape", "click 5OPTIONS", "pad DPAD_LEFT");
+		Assert.Equal(0.9f, AudioListener.volume, 3);
+		Assert.Equal(0.9f, Camera.main.GetComponent<AudioSource>().volume, 3);
+		Assert.Equal(0.8f, core.volume, 3);
 	}
 
 	// Job 7: the store screen: disabled off the console, the store on it (its answers: RuleTests).

@@ -18,6 +18,12 @@ public class UIImageButton : MonoBehaviour
 	{
 		if (target != null) target.spriteName = isOver ? hoverSprite : normalSprite;
 	}
+
+	// A hidden button is no longer under the pointer.
+	void OnDisable()
+	{
+		if (target != null) target.spriteName = normalSprite;
+	}
 }
 
 public class UISlider : MonoBehaviour

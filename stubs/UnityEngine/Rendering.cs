@@ -163,8 +163,13 @@ public sealed class AudioClip : Object {
 	public AudioClip(string name, float length) { this.name = name; }
 }
 
+public sealed class AudioListener : Behaviour {
+	public static float volume { get; set; } = 1f;
+}
+
 public sealed class AudioSource : Behaviour {
 	public bool mute { get; set; }
+	public float volume { get; set; } = 1f;
 	// Stand-in only: the clip that the last PlayOneShot was given.
 	public AudioClip lastOneShot { get; private set; }
 	public void PlayOneShot(AudioClip clip) { lastOneShot = clip; }
