@@ -27,6 +27,7 @@ public static class Session {
 			s_registered = true;
 		}
 		Host.Reset();
+		Host.PhysicsStep = Stay;
 		// A new machine: no controller state carried over from an earlier run.
 		OuyaInputManager.initKeyStates();
 		Host.Device = device;
@@ -125,7 +126,7 @@ public static class Session {
 				float seconds = F(a);
 				int n = 0;
 				do {
-					Frame();
+					Host.Frame();
 					double pause = Math.Min(++n / 60.0, seconds) - sw.Elapsed.TotalSeconds;
 					if (pause > 0) {
 						Thread.Sleep(TimeSpan.FromSeconds(pause));
@@ -147,7 +148,7 @@ public static class Session {
 			frame = false;
 		}
 		if (frame) {
-			Frame();
+			Host.Frame();
 		}
 		if (Host.LastOpenedURL != s_url) {
 			s_url = Host.LastOpenedURL;
@@ -160,13 +161,11 @@ public static class Session {
 		return o.ToString();
 	}
 
-	static void Frame() {
-		Host.Frame();
+	// Each physics step: what is still inside its trigger stays there.
+	static void Stay() {
 		s_inside.RemoveAll(p => !p[0].activeInHierarchy || !p[1].activeInHierarchy);
-		if (Time.timeScale > 0) {
-			foreach (GameObject[] p in s_inside.ToArray()) {
-				Host.Contact("OnTriggerStay", p[0], p[1]);
-			}
+		foreach (GameObject[] p in s_inside.ToArray()) {
+			Host.Contact("OnTriggerStay", p[0], p[1]);
 		}
 	}
 

@@ -21,7 +21,7 @@ public class LevelTests : Fixture {
 		Run("mouse 1280 360", "key Mouse0", "wait 0.05");
 		Assert.Equal(1f, Blob().GetSize());
 		Assert.Equal(3f, Blob("SubMatter").GetSize());
-		Assert.True(Blob("SubMatter").transform.position.x > Blob().transform.position.x);
+		Assert.True(Blob("SubMatter").rigidbody.velocity.x > 0);
 		Run("key Space", "wait 0.3");
 		Assert.Equal(4f, Blob().GetSize());
 		Assert.Null(Blob("SubMatter"));
@@ -42,7 +42,7 @@ public class LevelTests : Fixture {
 		Start("MainMenu");
 		Run("joystick Pad", "click 1PLAY", "wait 0.1", "axis RX -1", "wait 0.05", "pad RT", "wait 0.05");
 		Assert.Equal(3f, Blob("SubMatter").GetSize());
-		Assert.True(Blob("SubMatter").transform.position.x < Blob().transform.position.x);
+		Assert.True(Blob("SubMatter").rigidbody.velocity.x < 0);
 	}
 
 	// Job 9: a piece in the core's influence: near, it recombines; far and smaller, stuck to a
@@ -243,7 +243,7 @@ public class LevelTests : Fixture {
 		Assert.Same(Find("BossPlatform").transform, Find("BossPiece").transform.parent);
 		Run("enter BossCore BossRockInfluence", "wait 0.05");
 		Assert.True(blob.GetComponent<Rigidbody>().velocity.x > 0);
-		Run("wait 0.5");
+		Run("wait 1");
 		Assert.Null(Find("BossRock"));
 		Assert.Equal(4f, blob.localScale.x);
 		Run("enter Death", "wait 1.2");
@@ -274,7 +274,7 @@ public class LevelTests : Fixture {
 		Assert.True(Blob().transform.position.x > 0.5f);
 		Run("release MoveNub", "drag AimThumbStick 0 40", "release AimThumbStick", "wait 0.05");
 		Assert.Equal(3f, Blob("SubMatter").GetSize());
-		Assert.True(Blob("SubMatter").transform.position.y > Blob().transform.position.y);
+		Assert.True(Blob("SubMatter").rigidbody.velocity.y > 0);
 		Run("release Retract", "wait 0.3");
 		Assert.Equal(4f, Blob().GetSize());
 		Run("click ShotToggle", "release AimThumbStick", "wait 0.05");

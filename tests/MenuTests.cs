@@ -184,7 +184,7 @@ public class MenuTests : Fixture {
 		string s = Run("click 2LEVELS", "click LevelButton1", "show");
 		Assert.Contains("panel LoadPanel", s);
 		Assert.StartsWith("Load", Find("LoadPicture").GetComponent<UITexture>().mainTexture.name);
-		s = Run("wait 0.1", "show");
+		s = Run("wait 0.2", "show");
 		Assert.Contains("scene Level01", s);
 		Assert.DoesNotContain("LoadPanel", s);
 	}

@@ -267,6 +267,7 @@ static class Engine {
 				Starts();
 				Each("FixedUpdate");
 				Tick(true);
+				if (Host.PhysicsStep != null) Host.PhysicsStep();
 				Time.inFixed = false;
 			}
 			Starts();

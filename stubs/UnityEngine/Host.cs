@@ -14,6 +14,8 @@ public static class Host {
 	// Destroys every object (OnDestroy runs) and clears input, pending invokes, coroutines and loads;
 	// time scale 1, no level loaded; scenes stay registered; PlayerPrefs are read again from the file.
 	public static void Reset() { Engine.Reset(); }
+	// Called after each physics step, where the engine sends OnTriggerStay for what overlaps.
+	public static Action PhysicsStep;
 	public static void Frame() { Engine.Frame(); }
 	public static void Key(KeyCode key) { Input.Press(key); }
 	public static void Axis(string name, float value) { Input.SetAxis(name, value); }
