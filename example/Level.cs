@@ -290,7 +290,7 @@ public static partial class Scenes {
 		bossPiece.Add<Rigidbody>();
 		Go("BossPieceInfluence", bossPiece).Layer("InfluenceCollider").Add<SphereCollider>(c => c.isTrigger = true);
 		GameObject bossRock = Go("BossRock", boss, 20, 0);
-		bossRock.transform.localScale = Vector3.one * 3;
+		bossRock.transform.localScale = Vector3.one * 4;
 		bossRock.Add<BossMatter>();
 		Go("BossRockInfluence", bossRock).Layer("InfluenceCollider").Add<SphereCollider>(c => c.isTrigger = true);
 		GameObject push = Go("PushAnimation", null, 240, 0);
