@@ -298,10 +298,14 @@ public static partial class Scenes {
 		Trigger("BossPush", null, 235, 0).Add<TriggerBossAnimation>(t => t.antiGravi = push.animation);
 
 		// ---- visual helpers ----
-		GameObject merged = Go("MergedMesh", null, 0, -10);
+		// The merging object is a part too; the first child part has no UVs or normals.
+		GameObject merged = Quad(Go("MergedMesh", null, 0, -10));
 		for (int i = 1; i <= 2; i++) {
 			Quad(Go("MergePart" + i, merged, i * 2, 0));
 		}
+		Mesh bare = merged.transform.Find("MergePart1").GetComponent<MeshFilter>().sharedMesh;
+		bare.uv = new Vector2[0];
+		bare.normals = new Vector3[0];
 		merged.Add<MeshMerger>(m => m.meshFilters = new MeshFilter[0]);
 		Quad(Go("UVQuad", null, 10, -10)).Add<UVManipulate>(u => {
 			u.Rotation = 90;

@@ -134,7 +134,8 @@ public class BossCore : MonoBehaviour
 	void OnTriggerStay(Collider other) 
     {
         BossMatter main = BossEntity.Singleton.MainBlob;
-		if (main == other) {
+		// The main blob's own collider, or its influence collider below it.
+		if (main.transform == other.transform || main.transform == other.transform.parent) {
 			return;
 		}
 		
@@ -189,9 +190,9 @@ public class BossCore : MonoBehaviour
 						} else {
 							rigidbody.AddForce(direction * force, ForceMode.VelocityChange);
 						}
-					}
 
-					GameLogic.Singleton.CapVelocity( this.rigidbody );
+						GameLogic.Singleton.CapVelocity( rigidbody );
+					}
 				}
 			}
 		}

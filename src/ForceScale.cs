@@ -6,10 +6,8 @@ public class ForceScale : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-		if (transform.localScale.x!=x) {
-			if (transform.localScale.y!=y) {
-				transform.localScale=new Vector3(x, y, 1f);
-			}
+		if (transform.localScale.x!=x || transform.localScale.y!=y) {
+			transform.localScale=new Vector3(x, y, 1f);
 		}
 	}
 }

@@ -37,13 +37,14 @@ public class MeshMerger : MonoBehaviour {
 			}
 		}
 		
-        Vector3[] normals = new Vector3[numNormals];
+        // Normals and UVs take one slot a vertex, so a mesh without them leaves zeros in its share.
+        Vector3[] normals = new Vector3[size];
         Vector3[] verts = new Vector3[size];
         Transform[] bones = new Transform[meshFilters.Length];
         Matrix4x4[] bindPoses = new Matrix4x4[meshFilters.Length];
         BoneWeight[] weights = new BoneWeight[size];
         int[] triangles = new int[numTris];
-        Vector2[] uvs = new Vector2[numUVs];
+        Vector2[] uvs = new Vector2[size];
 
 		int vOffset = 0;
 		int nOffset = 0;
@@ -60,6 +61,8 @@ public class MeshMerger : MonoBehaviour {
 			
 			bones[bone] = mf.transform;
 			bindPoses[bone] = Matrix4x4.identity;
+			nOffset = vOffset;
+			uvOffset = vOffset;
 
 			foreach (Vector3 v in mf.mesh.vertices) {
                 // Each vertex is bound fully to its source transform, and that bone gets an
@@ -98,6 +101,11 @@ public class MeshMerger : MonoBehaviour {
         mesh.triangles = triangles;
         mesh.bindposes = bindPoses;
         
+        // This object's own mesh renderer (its mesh is merged too) would leave no room for the
+        // skinned renderer.
+        if (GetComponent<MeshRenderer>()) {
+            DestroyImmediate(GetComponent<MeshRenderer>());
+        }
         SkinnedMeshRenderer smr = gameObject.AddComponent(typeof(SkinnedMeshRenderer)) as SkinnedMeshRenderer;
         smr.sharedMesh = mesh;
         smr.bones = bones;

@@ -203,7 +203,7 @@ public class MultiSwitch : MonoBehaviour
     }
 
     /// <summary>
-    /// Undoes a swap: destroys the instantiated prefab, re-enables the hidden particle object,
+    /// Undoes a swap: destroys the instantiated prefab, re-enables the hidden particle objects,
     /// negates gravity back and restores the saved panel and trim.
     /// </summary>
     IEnumerator SwapRevertAfterSeconds()
@@ -216,15 +216,20 @@ public class MultiSwitch : MonoBehaviour
             m_AfterSwapPrefab = null;
 
             m_BeforeSwapPrefab.gameObject.SetActive(true);
+            foreach (ParticleSystem particle in m_particleSystems)
+            {
+                particle.gameObject.SetActive(true);
+            }
 
             foreach (GameObject t in Targets)
             {
+                if (t == null) { continue; }
+
                 // Revert Gravity
-                foreach (Gravity gravity in m_gravities)
+                foreach (Gravity gravity in t.GetComponentsInChildren<Gravity>(true))
                 {
-                    // Negating again restores the sign flipped by the swap. This runs for every
-                    // cached gravity once per entry in Targets, so one target gives exactly one
-                    // flip.
+                    // Negating again restores the sign flipped by the swap, once for each gravity
+                    // under each target, as the swap flipped it.
                     gravity.Amount = gravity.Amount * -1.0f;
                 }
 

@@ -134,7 +134,7 @@ public class OnOffEmitter : MonoBehaviour
 
 	/// <summary>
 	/// Each tick adds 0.1 to the slider and one step to m_batteryLife; ticking stops once the life
-	/// reaches 10.
+	/// reaches RangeOff, the full bar.
 	/// </summary>
 	IEnumerator BatteryTick()
 	{
@@ -142,7 +142,7 @@ public class OnOffEmitter : MonoBehaviour
 		this.BatteryLight.sliderValue += 0.1f;
 		yield return new WaitForSeconds(this.m_batteryRangeOn);
 
-		if (this.m_batteryLife >= 10.0f) {
+		if (this.m_batteryLife >= this.RangeOff) {
 			this.m_batteryTickOn = false;
 		} else {
 			this.m_batteryTickOn = true;

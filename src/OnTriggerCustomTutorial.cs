@@ -99,7 +99,7 @@ public class OnTriggerCustomTutorial : MonoBehaviour
 
 	void OnTriggerEnter(Collider other)
 	{
-		if(other.name == "MainBlob" || other.transform.parent.name =="MainBlob")
+		if(other.name == "MainBlob" || (other.transform.parent && other.transform.parent.name =="MainBlob"))
 		{
 			AimControl.SetActive(true);
 
@@ -114,7 +114,7 @@ public class OnTriggerCustomTutorial : MonoBehaviour
 
 	void OnTriggerExit(Collider other)
 	{
-		if(other.name == "MainBlob" || other.transform.parent.name =="MainBlob")
+		if(other.name == "MainBlob" || (other.transform.parent && other.transform.parent.name =="MainBlob"))
 		{
 			AimControl.SetActive(false);
 

@@ -27,7 +27,7 @@ public class OnTriggerShow : MonoBehaviour
 
 	void OnTriggerEnter(Collider other)
 	{
-		if(other.name == "MainBlob" || other.transform.parent.name =="MainBlob")
+		if(other.name == "MainBlob" || (other.transform.parent && other.transform.parent.name =="MainBlob"))
 		{
 			// m_isShowing records whether the player is in the zone, so menu events can hide and
 			// restore the hint.
@@ -50,7 +50,7 @@ public class OnTriggerShow : MonoBehaviour
 
 	void OnTriggerExit(Collider other)
 	{
-		if(other.name == "MainBlob" || other.transform.parent.name =="MainBlob")
+		if(other.name == "MainBlob" || (other.transform.parent && other.transform.parent.name =="MainBlob"))
 		{
 			if(null != m_objectToShow)
 			{

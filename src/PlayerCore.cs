@@ -157,7 +157,7 @@ public class PlayerCore : MonoBehaviour
 	void OnTriggerExit(Collider other)
 	{
 		PlayerMatter pMatter = GameLogic.Singleton.playerEntity.MainBlob;
-		if(pMatter == other)
+		if(pMatter.transform == other.transform || pMatter.transform == other.transform.parent)
 		{
 			if(other.gameObject.layer.Equals(LayerMask.NameToLayer("InfluenceCollider")))
 			{
@@ -187,7 +187,8 @@ public class PlayerCore : MonoBehaviour
         {
             pMatter = GameLogic.Singleton.playerEntity.MainBlob;
         }
-		if(pMatter == other)
+		// The main blob's own collider, or its influence collider below it.
+		if(pMatter && (pMatter.transform == other.transform || pMatter.transform == other.transform.parent))
 		return;
 
 		if(other.gameObject.layer.Equals(LayerMask.NameToLayer("InfluenceCollider")))
@@ -267,8 +268,8 @@ public class PlayerCore : MonoBehaviour
 						{
 							mass.AddForce(diff * rollingForce, ForceMode.VelocityChange);
 						}
+						GameLogic.Singleton.CapVelocity(mass);
 					}
-					GameLogic.Singleton.CapVelocity(rigidbody);
 				}
 			}
 		}

@@ -6,8 +6,8 @@ public class RotateObject : MonoBehaviour
 	public float speed;
 	private Vector3 rotation;
 
-	// Use this for initialization
-	void Start () 
+	// Use this for initialization; runs again on re-enabling, as OnDisable cancels the rotation
+	void OnEnable () 
 	{
 		// Runs every 0.02 s, which is why the per-call rotation is speed scaled by 0.02, giving
 		// about speed degrees per second.

@@ -27,7 +27,9 @@ public class TriggerDelayedAnimationList : MonoBehaviour
 					if (this.m_animationIndex + 1 <= this.Animations.Count && this.m_timer == DateTime.MinValue) 
 					{
 						// do wait first and then delay
-						this.Animations [this.m_animationIndex].animation.Stop ();
+						if (this.Animations [this.m_animationIndex]) {
+							this.Animations [this.m_animationIndex].animation.Stop ();
+						}
 						this.m_timer = DateTime.Now + TimeSpan.FromSeconds ((double)this.AnimationDelay);
 					} 
 					else if (this.m_timer < DateTime.Now) {
@@ -86,9 +88,12 @@ public class TriggerDelayedAnimationList : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// A null entry counts as done, so the sequence moves past it.
+	/// </summary>
 	private bool IsAnimationDone()
 	{
-		if (this.m_animationIndex < this.Animations.Count && this.Animations [this.m_animationIndex] && !this.Animations [this.m_animationIndex].isPlaying) {
+		if (this.m_animationIndex < this.Animations.Count && (!this.Animations [this.m_animationIndex] || !this.Animations [this.m_animationIndex].isPlaying)) {
 			return true;
 		}
 		return false;

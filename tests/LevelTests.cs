@@ -130,12 +130,14 @@ public class LevelTests : Fixture {
 		Assert.DoesNotContain("panel EndGamePanel", Run("enter Finish", "wait 0.05", "key Escape", "show"));
 	}
 
-	// Job 13: switches deactivate and swap their fields, a swap reverts on a respawn before its
-	// checkpoint; gravity fields push the blob.
+	// Job 13: switches deactivate and swap their fields, a swap of two fields reverts each once on
+	// a respawn before its checkpoint; gravity fields push the blob.
 	[Fact]
 	public void Mechanics_SwitchesAndGravityFields() {
 		Start("Level01");
 		Gravity flip = Find("GravityFlip").GetComponent<Gravity>();
+		Gravity down = Find("GravityDown").GetComponent<Gravity>();
+		Find("SwitchSwap").GetComponent<MultiSwitch>().Targets.Add(down.gameObject);
 		Run("enter SwitchDeactivate", "enter SwitchSwap");
 		Assert.Null(Find("GravityDown"));
 		Assert.Equal(-500f, flip.Amount);
@@ -145,6 +147,7 @@ public class LevelTests : Fixture {
 		Assert.True(Blob().rigidbody.velocity.y > 0);
 		Run("exit GravityUp", "enter Death", "wait 1.2");
 		Assert.Equal(500f, flip.Amount);
+		Assert.Equal(-500f, down.Amount);
 		Assert.True(Find("GravityFlip").transform.Find("ptcl_red_up").gameObject.activeSelf);
 		Assert.Null(Find("GravityDown"));
 	}
@@ -170,8 +173,9 @@ public class LevelTests : Fixture {
 		Assert.NotNull(Find("GravityUp"));
 	}
 
-	// Job 13: neutralizers, the grate split, reverse polarity, non-stick, bounds, rotating and
-	// animated props, the camera move, the material swap and collision sounds.
+	// Job 13: neutralizers, the grate split, reverse polarity, non-stick, bounds, rotating props
+	// (also after being re-enabled), animated props (an empty slot in the list is passed over),
+	// the camera move, the material swap and collision sounds.
 	[Fact]
 	public void Mechanics_HazardsAndProps() {
 		Start("Level01");
@@ -192,11 +196,19 @@ public class LevelTests : Fixture {
 		Assert.True(Blob("SubMatter").transform.position.x < x);
 		Assert.Equal(199.5f, Find("BoundedBox").transform.position.x);
 		Assert.NotEqual(Quaternion.identity, Find("RotatingProp").transform.rotation);
+		RotateObject rotate = Find("RotatingProp").GetComponent<RotateObject>();
+		rotate.enabled = false;
+		rotate.enabled = true;
+		Quaternion turned = rotate.transform.rotation;
+		Find("AnimationTrigger").GetComponent<TriggerDelayedAnimationList>().Animations.Add(null);
 		Run("enter AnimationTrigger", "enter MaterialSwap", "enter CameraTrigger", "hit SoundWall", "wait 0.1");
+		Assert.NotEqual(turned, rotate.transform.rotation);
 		Assert.True(Find("AnimatedProp").animation.isPlaying);
 		Assert.Equal("after", Find("SwapTarget").renderer.sharedMaterial.name);
 		Assert.NotEqual(0f, Camera.main.transform.position.x);
 		Assert.Equal("bump", Find("Core").GetComponent<AudioSource>().lastOneShot.name);
+		Run("wait 2", "enter AnimationTrigger", "wait 0.05");
+		Assert.True(Find("AnimatedProp").animation.isPlaying);
 	}
 
 	// Job 14: the hint for the device in use shows in its zone.
@@ -281,14 +293,21 @@ public class LevelTests : Fixture {
 		Assert.Equal(1f, Blob("SubMatter").GetSize());
 	}
 
-	// Job 17: mesh merge, UV rotate/offset/scale, scrolling UVs, render queue, forced scale, the
-	// collider gizmo as the editor draws it, and the periodic garbage collection.
+	// Job 17: mesh merge (the merging object's own mesh too, a part without UVs or normals keeps
+	// its share), UV rotate/offset/scale, scrolling UVs, render queue, forced scale (also when one
+	// axis is already right), the collider gizmo as the editor draws it, and the periodic garbage
+	// collection.
 	[Fact]
 	public void VisualHelpers_Apply() {
 		int collections = GC.CollectionCount(2);
 		Start("Level01");
 		Run("wait 0.6");
-		Assert.Equal(8, Find("MergedMesh").GetComponent<SkinnedMeshRenderer>().sharedMesh.vertices.Length);
+		SkinnedMeshRenderer merged = Find("MergedMesh").GetComponent<SkinnedMeshRenderer>();
+		Assert.Equal(12, merged.sharedMesh.vertices.Length);
+		Assert.Equal(12, merged.sharedMesh.uv.Length);
+		Assert.Equal(12, merged.sharedMesh.normals.Length);
+		Assert.Equal(new Vector2(1, 0), merged.sharedMesh.uv[9]);
+		Assert.NotNull(merged.sharedMaterial);
 		Assert.False(Find("MergePart1").renderer.enabled);
 		Vector2 uv = Find("UVQuad").GetComponent<MeshFilter>().sharedMesh.uv[1];
 		Assert.Equal(1f, uv.x, 3);
@@ -296,6 +315,9 @@ public class LevelTests : Fixture {
 		Material water = Find("ScrollingQuad").renderer.sharedMaterial;
 		Assert.InRange(water.GetTextureOffset("_MainTex").x, 0.2f, 0.4f);
 		Assert.Equal(3100, water.renderQueue);
+		Assert.Equal(new Vector3(2, 3, 1), Find("ForcedScale").transform.localScale);
+		Find("ForcedScale").transform.localScale = new Vector3(1, 3, 1);
+		Run("wait 0.05");
 		Assert.Equal(new Vector3(2, 3, 1), Find("ForcedScale").transform.localScale);
 		Find("ColliderGizmo").SendMessage("OnDrawGizmos");
 		Assert.Equal(new Color(0, 1, 0, 0.08f), Gizmos.color);

@@ -25,6 +25,7 @@ public class Object {
 	public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Clone(original, true, position, rotation); }
 	public static void Destroy(Object obj) { Destroy(obj, 0); }
 	public static void Destroy(Object obj, float t) { if (obj) Engine.destroys.Add(new KeyValuePair<Object, float>(obj, t <= 0 ? -1 : Time.time + t)); }
+	public static void DestroyImmediate(Object obj) { Engine.Kill(obj); }
 	public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Engine.Kill(obj); }
 	public static void DontDestroyOnLoad(Object obj) {
 		GameObject g = obj as GameObject ?? (obj is Component c ? c.gameObject : null);
