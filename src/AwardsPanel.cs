@@ -43,6 +43,10 @@ public class AwardsPanel : BasePanel {
 	public override void HandleButtonEvents(OuyaPlayer player, KeyEnum button, InputAction buttonState)
 	{
 		base.HandleButtonEvents (player, button, buttonState);
+		// The same filter as the base, whose return does not reach here.
+		if(player != OuyaPlayer.player1 || MenuSystemHandler.Singleton.State != MenuState){
+			return;
+		}
 		
 		if (button == KeyEnum.BUTTON_DPAD_UP && buttonState == InputAction.KeyDown) {
 			// Each press moves the scrollbar a tenth; the bounds check only stops stepping once

@@ -182,7 +182,7 @@ public class GameHUD : MonoBehaviour {
 		MenuSystemEvent.menuEvent(MenuSystemEvent.MenuStates.PAUSE);
 	}
 	
-	void Destroy(){
+	void OnDestroy(){
 		LevelEvent.removeEventListener(HandleLevelEvent);
 	}
 }

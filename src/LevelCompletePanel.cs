@@ -77,6 +77,7 @@ public class LevelCompletePanel : MonoBehaviour {
 			m_gameLogic = GameLogic.Singleton;
 		
 			m_score = m_gameLogic.GetScore ();
+			m_bestScore = m_gameLogic.Scores;
 			m_deaths = m_gameLogic.GetDeathCount ();
 		
 			m_ltDeaths = m_gameLogic.GetLifetimeDeaths ();
@@ -87,7 +88,7 @@ public class LevelCompletePanel : MonoBehaviour {
 			LifeTimeDeathsAmount.text = m_ltDeaths.ToString ();
 		
 			//Best score 
-			this.BestScoreAmount.text = m_score.ToString ();
+			this.BestScoreAmount.text = m_bestScore.ToString ();
 		
 			//Elapsed Time
 			System.TimeSpan t = System.TimeSpan.FromSeconds(m_Time);

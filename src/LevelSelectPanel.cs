@@ -75,6 +75,10 @@ public class LevelSelectPanel : BasePanel {
 	public override void HandleButtonEvents (OuyaPlayer player, KeyEnum button, InputAction buttonState)
 	{
 		base.HandleButtonEvents (player, button, buttonState);
+		// The same filter as the base, whose return does not reach here.
+		if(player != OuyaPlayer.player1 || MenuSystemHandler.Singleton.State != MenuState){
+			return;
+		}
 		
         // added for OUYA
         if (button == KeyEnum.BUTTON_RB && buttonState == InputAction.KeyDown)

@@ -123,7 +123,7 @@ public class SplashTransition : MonoBehaviour {
 		foreach(UIWidget labels in Widgets)
 		{
 		    // FixedUpdate waits for this sprite's alpha to reach exactly 0 before moving on.
-		    TweenColor.Begin(labels.gameObject, 1.0f, new Color(255,255,255,0));
+		    TweenColor.Begin(labels.gameObject, 1.0f, new Color(1,1,1,0));
 		}
 		
 		startFade = true;
@@ -163,7 +163,8 @@ public class SplashTransition : MonoBehaviour {
 		}
 		
 		// While downloading, the bar mirrors progress; once done, the bundle is kept in the static
-		// field and m_www is nulled so this runs once.
+		// field, the download disposed and m_www nulled so this runs once. Only a download without
+		// an error counts as downloaded.
 		if(m_www != null && m_www.progress < 1.0f && m_www.isDone == false)
 		{
 			ProgressBar.sliderValue = m_www.progress;
@@ -175,8 +176,11 @@ public class SplashTransition : MonoBehaviour {
 			LoadLevelAsync(sSceneToLoad);
 			LoadingLevels.text = "Loading Levels Complete...";
 			
+			if (m_www.error == null) {
+				PlayerPrefs.SetInt("ContentDownloaded", 1);
+			}
+			m_www.Dispose();
 			m_www = null;
-			PlayerPrefs.SetInt("ContentDownloaded", 1);
 		}
 		
 		if(Application.isLoadingLevel)

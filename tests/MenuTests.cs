@@ -23,10 +23,10 @@ public class MenuTests : Fixture {
 	}
 
 	// Job 1: the download prompt shown on the splash: skip goes straight to the menu, proceed
-	// fetches the content first (no network here) and remembers it.
+	// fetches the content first; that fails here (no network), so it is not kept as downloaded.
 	[Theory]
 	[InlineData("Skip", 2)]
-	[InlineData("Proceed", 1)]
+	[InlineData("Proceed", 2)]
 	public void Boot_DownloadPromptLeadsToMenu(string button, int downloaded) {
 		Start();
 		Assert.Contains("label DownloadText", Run("show"));

@@ -184,7 +184,8 @@ public class RuleTests : Fixture {
 		Assert.Equal(1, s.Split("panel ").Length - 1);
 	}
 
-	// Music and SFX never go above the master volume, by the master or by their own slider.
+	// Music and SFX never go above the master volume, by the master or by their own slider; below
+	// it, their own slider sets them.
 	[Fact]
 	public void Volume_CappedByMaster() {
 		Start("MainMenu");
@@ -196,10 +197,10 @@ public class RuleTests : Fixture {
 		Run("pad DPAD_DOWN", "pad DPAD_RIGHT", "pad DPAD_DOWN", "pad DPAD_RIGHT");
 		Assert.Equal(0.7f, slider("SFXSlider"), 3);
 		Assert.Equal(0.7f, slider("MusicSlider"), 3);
-		Run("pad DPAD_UP", "pad DPAD_UP", "pad DPAD_RIGHT", "click Apply");
+		Run("pad DPAD_LEFT", "pad DPAD_UP", "pad DPAD_UP", "pad DPAD_RIGHT", "click Apply");
 		Assert.Equal(0.8f, PlayerPrefs.GetFloat("Audio_Master"), 3);
 		Assert.Equal(0.7f, PlayerPrefs.GetFloat("Audio_SFX"), 3);
-		Assert.Equal(0.7f, PlayerPrefs.GetFloat("Audio_Music"), 3);
+		Assert.Equal(0.6f, PlayerPrefs.GetFloat("Audio_Music"), 3);
 	}
 
 	// The shipped data files decrypt to their JSON, by bytes and by their Base64 text; garbage

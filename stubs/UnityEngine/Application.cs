@@ -151,6 +151,7 @@ public sealed class WWW {
 	public float progress { get { return 1; } }
 	public string error { get { return "Couldn't resolve host name (no network in this stand-in)"; } }
 	public AssetBundle assetBundle { get { return null; } }
+	public void Dispose() { }
 }
 
 public sealed class AssetBundle : Object { }
