@@ -21,15 +21,11 @@ public class MeshMerger : MonoBehaviour {
 
 		// The totals are summed first so each merged array is allocated once at its final size.
 		int size = 0;
-		int numNormals = 0;
 		int numTris = 0;
-		int numUVs = 0;
 		
 		foreach (MeshFilter mf in meshFilters) {
 			size += mf.mesh.vertices.Length;
-			numNormals += mf.mesh.normals.Length;
 			numTris += mf.mesh.triangles.Length;
-			numUVs += mf.mesh.uv.Length;
 			
 			// When merging not in the editor, coger el material de los mesheos
 			if (material == null) {
