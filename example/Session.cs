@@ -46,7 +46,7 @@ public static class Session {
 		Host.Frame();
 	}
 
-	/// <summary>Runs one line (see PLAN.md): input lines are followed by one frame, "wait S" runs
+	/// <summary>Runs one line (see the README): input lines are followed by one frame, "wait S" runs
 	/// frames for S seconds, "show" prints the screen. Returns what the line printed.</summary>
 	public static string Run(string line) {
 		StringBuilder o = new StringBuilder();

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 9-18: playing a level, its menus, mechanics, tutorials, boss, HUD and helpers;
+/// <summary>Playing a level, its menus, mechanics, tutorials, boss, HUD and helpers;
 /// the analytics example game.</summary>
 public class LevelTests : Fixture {
 
@@ -11,7 +11,7 @@ public class LevelTests : Fixture {
 		return g ? g.GetComponent<PlayerMatter>() : null;
 	}
 
-	// Job 9: move, aim with the mouse, a large shot, retract, a small shot, zoom and mute.
+	// Move, aim with the mouse, a large shot, retract, a small shot, zoom and mute.
 	[Fact]
 	public void Play_MoveShootRetractZoomMute() {
 		Start("Level01");
@@ -36,7 +36,7 @@ public class LevelTests : Fixture {
 		Assert.Equal(0, PlayerPrefs.GetInt("Mute"));
 	}
 
-	// Job 9: aiming with a controller's right stick, the large shot on RT.
+	// Aiming with a controller's right stick, the large shot on RT.
 	[Fact]
 	public void Play_ControllerAimsAndShoots() {
 		Start("MainMenu");
@@ -45,7 +45,7 @@ public class LevelTests : Fixture {
 		Assert.True(Blob("SubMatter").rigidbody.velocity.x < 0);
 	}
 
-	// Job 9: a piece in the core's influence: near, it recombines; far and smaller, stuck to a
+	// A piece in the core's influence: near, it recombines; far and smaller, stuck to a
 	// body, it draws that body in until absorbed; far and bigger, it pulls the blob.
 	[Fact]
 	public void Play_PieceInfluenceRecombinesAbsorbsOrPulls() {
@@ -61,7 +61,7 @@ public class LevelTests : Fixture {
 		Assert.True(Blob().rigidbody.velocity.x > 0);
 	}
 
-	// Job 9: death hides the blob and respawns it at the last checkpoint; the HUD counts deaths
+	// Death hides the blob and respawns it at the last checkpoint; the HUD counts deaths
 	// and collectables, and a found collectable stays found.
 	[Fact]
 	public void Play_DeathRespawnsAtCheckpoint() {
@@ -77,7 +77,7 @@ public class LevelTests : Fixture {
 		Assert.Equal(1, PlayerPrefs.GetInt("Level01LifetimeDeathCount"));
 	}
 
-	// Job 10: the pause menu stops time and reaches every screen; resume and restart play on.
+	// The pause menu stops time and reaches every screen; resume and restart play on.
 	[Fact]
 	public void Pause_ResumesRestartsAndOpensScreens() {
 		Start("Level03");
@@ -96,7 +96,7 @@ public class LevelTests : Fixture {
 		Assert.Contains("quit requested", Run("key Escape", "click 6EXIT", "wait 1.6"));
 	}
 
-	// Job 11: the complete panel's stats and stars; the next level is unlocked; retry and next.
+	// The complete panel's stats and stars; the next level is unlocked; retry and next.
 	[Fact]
 	public void LevelComplete_ShowsStatsUnlocksNextAndGoesOn() {
 		Start("Level01");
@@ -117,7 +117,7 @@ public class LevelTests : Fixture {
 		Assert.Equal("Level02", Application.loadedLevelName);
 	}
 
-	// Job 12: finishing the last level shows the end panel, which leads back to the menu; a menu
+	// Finishing the last level shows the end panel, which leads back to the menu; a menu
 	// opened over it hides it.
 	[Fact]
 	public void EndOfGame_ReturnsToMenu() {
@@ -130,7 +130,7 @@ public class LevelTests : Fixture {
 		Assert.DoesNotContain("panel EndGamePanel", Run("enter Finish", "wait 0.05", "key Escape", "show"));
 	}
 
-	// Job 13: switches deactivate and swap their fields, a swap of two fields reverts each once on
+	// Switches deactivate and swap their fields, a swap of two fields reverts each once on
 	// a respawn before its checkpoint; gravity fields push the blob.
 	[Fact]
 	public void Mechanics_SwitchesAndGravityFields() {
@@ -152,7 +152,7 @@ public class LevelTests : Fixture {
 		Assert.Null(Find("GravityDown"));
 	}
 
-	// Job 13: timed things: an activate switch turns its field on, off after its seconds and on
+	// Timed things: an activate switch turns its field on, off after its seconds and on
 	// again; the emitter and the burner start off and come on after their off time.
 	[Fact]
 	public void Mechanics_TimedSwitchEmitterAndBurner() {
@@ -173,7 +173,7 @@ public class LevelTests : Fixture {
 		Assert.NotNull(Find("GravityUp"));
 	}
 
-	// Job 13: neutralizers, the grate split, reverse polarity, non-stick, bounds, rotating props
+	// Neutralizers, the grate split, reverse polarity, non-stick, bounds, rotating props
 	// (also after being re-enabled), animated props (an empty slot in the list is passed over),
 	// the camera move, the material swap and collision sounds.
 	[Fact]
@@ -211,7 +211,7 @@ public class LevelTests : Fixture {
 		Assert.True(Find("AnimatedProp").animation.isPlaying);
 	}
 
-	// Job 14: the hint for the device in use shows in its zone.
+	// The hint for the device in use shows in its zone.
 	[Theory]
 	[InlineData(null, false, "HintMouse")]
 	[InlineData(null, true, "HintJoystick")]
@@ -224,7 +224,7 @@ public class LevelTests : Fixture {
 		Assert.DoesNotContain("label " + hint + ":", Run("exit TutorialHint", "show"));
 	}
 
-	// Job 14: the aim tutorial: shots hide its targets; once all are hit, the move hint follows.
+	// The aim tutorial: shots hide its targets; once all are hit, the move hint follows.
 	[Fact]
 	public void Tutorials_AimAndShoot() {
 		Start("Level01");
@@ -241,7 +241,7 @@ public class LevelTests : Fixture {
 		Assert.NotNull(Find("MoveMarker"));
 	}
 
-	// Job 15: the boss core follows its blob and eye; a bigger piece pulls the blob, then merges;
+	// The boss core follows its blob and eye; a bigger piece pulls the blob, then merges;
 	// a smaller one pushes its platform; the player's death resets the boss; the push animation.
 	[Fact]
 	public void Boss_FollowsPullsPushesMergesAndResets() {
@@ -265,7 +265,7 @@ public class LevelTests : Fixture {
 		Assert.True(Find("PushAnimation").animation.isPlaying);
 	}
 
-	// Job 16: the HUD is laid out for 720p, or for 1080p when the splash set that resolution.
+	// The HUD is laid out for 720p, or for 1080p when the splash set that resolution.
 	[Theory]
 	[InlineData(false, 720, -403.3136f)]
 	[InlineData(true, 1080, -641.9503f)]
@@ -276,7 +276,7 @@ public class LevelTests : Fixture {
 		Assert.Equal(x, Find("LevelName").transform.localPosition.x, 3);
 	}
 
-	// Job 16: the touch controls: move stick, aim stick (shoots on release), retract, shot toggle.
+	// The touch controls: move stick, aim stick (shoots on release), retract, shot toggle.
 	[Fact]
 	public void Hud_TouchControls() {
 		Start("MainMenu", "android");
@@ -293,7 +293,7 @@ public class LevelTests : Fixture {
 		Assert.Equal(1f, Blob("SubMatter").GetSize());
 	}
 
-	// Job 17: mesh merge (the merging object's own mesh too, a part without UVs or normals keeps
+	// Mesh merge (the merging object's own mesh too, a part without UVs or normals keeps
 	// its share), UV rotate/offset/scale, scrolling UVs, render queue, forced scale (also when one
 	// axis is already right), the collider gizmo as the editor draws it, and the periodic garbage
 	// collection.
@@ -324,7 +324,7 @@ public class LevelTests : Fixture {
 		Assert.True(GC.CollectionCount(2) > collections);
 	}
 
-	// Job 18: the analytics example: keys set, the ball falls, the paddle moves, the floor ends
+	// The analytics example: keys set, the ball falls, the paddle moves, the floor ends
 	// the game with the high score.
 	[Fact]
 	public void AnalyticsExample_FloorEndsGameWithHighScore() {

@@ -3,10 +3,10 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1-8 and 19: from the splash through the menu screens to a level's loading.</summary>
+/// <summary>From the splash through the menu screens to a level's loading.</summary>
 public class MenuTests : Fixture {
 
-	// Job 1: the splash fades to the menu scene; the largest resolution is kept on a first run,
+	// The splash fades to the menu scene; the largest resolution is kept on a first run,
 	// the saved one on a later run.
 	[Fact]
 	public void Boot_SplashFadesToMenuAtSavedOrLargestResolution() {
@@ -22,7 +22,7 @@ public class MenuTests : Fixture {
 		Assert.Equal(720, Screen.height);
 	}
 
-	// Job 1: the download prompt shown on the splash: skip goes straight to the menu, proceed
+	// The download prompt shown on the splash: skip goes straight to the menu, proceed
 	// fetches the content first; that fails here (no network), so it is not kept as downloaded.
 	[Theory]
 	[InlineData("Skip", 2)]
@@ -34,7 +34,7 @@ public class MenuTests : Fixture {
 		Assert.Equal(downloaded, PlayerPrefs.GetInt("ContentDownloaded"));
 	}
 
-	// Job 1: on Android the splash waits for the expansion file; without it the download prompt
+	// On Android the splash waits for the expansion file; without it the download prompt
 	// shows and starts the download.
 	[Theory]
 	[InlineData(true)]
@@ -56,7 +56,7 @@ public class MenuTests : Fixture {
 		Directory.Delete(dir, true);
 	}
 
-	// Job 2: D-pad and pointer move the highlight and open each screen, a hidden button loses its
+	// D-pad and pointer move the highlight and open each screen, a hidden button loses its
 	// highlight; Exit quits.
 	[Fact]
 	public void MainMenu_NavigatesToEachScreenAndExits() {
@@ -77,7 +77,7 @@ public class MenuTests : Fixture {
 		Assert.Contains("quit requested", Run("wait 0.6"));
 	}
 
-	// Job 2: Play goes on from the saved current level, or starts level 1.
+	// Play goes on from the saved current level, or starts level 1.
 	[Theory]
 	[InlineData(0, "Level01")]
 	[InlineData(6, "Level05")]
@@ -90,7 +90,7 @@ public class MenuTests : Fixture {
 		Assert.Equal(level, Application.loadedLevelName);
 	}
 
-	// Job 3: with a controller attached the prompt asks controller or mouse; a ticked choice is
+	// With a controller attached the prompt asks controller or mouse; a ticked choice is
 	// kept for the next run, which then goes straight to the menu.
 	[Fact]
 	public void JoystickPrompt_RemembersTickedChoice() {
@@ -106,7 +106,7 @@ public class MenuTests : Fixture {
 		Assert.True(MenuSystemHandler.OverrideJoystick);
 	}
 
-	// Job 4: the hovered level shows its saved bests (the higher score is kept); a locked level
+	// The hovered level shows its saved bests (the higher score is kept); a locked level
 	// does not load, an unlocked one does.
 	[Fact]
 	public void LevelSelect_ShowsBestsAndLoadsUnlockedLevel() {
@@ -125,7 +125,7 @@ public class MenuTests : Fixture {
 		Assert.Equal("Level02", Application.loadedLevelName);
 	}
 
-	// Job 5: the 26 awards from the file, earned ones uncovered, the D-pad scrolls.
+	// The 26 awards from the file, earned ones uncovered, the D-pad scrolls.
 	[Fact]
 	public void Awards_ShowsEarnedAwardsAndScrolls() {
 		Start("MainMenu");
@@ -140,7 +140,7 @@ public class MenuTests : Fixture {
 		Assert.Equal(0.1f, bar.scrollValue, 3);
 	}
 
-	// Job 6: a volume set with the D-pad is saved on apply and reaches the sound; the input tab
+	// A volume set with the D-pad is saved on apply and reaches the sound; the input tab
 	// explains this device.
 	[Theory]
 	[InlineData(null, "DesktopHelp")]
@@ -168,7 +168,7 @@ public class MenuTests : Fixture {
 		Assert.Equal(0.8f, core.volume, 3);
 	}
 
-	// Job 7: the store screen: disabled off the console, the store on it (its answers: RuleTests).
+	// The store screen: disabled off the console, the store on it (its answers: RuleTests).
 	[Theory]
 	[InlineData(null, "StoreDisabledPanel")]
 	[InlineData("ouya", "StorePanel")]
@@ -177,7 +177,7 @@ public class MenuTests : Fixture {
 		Assert.Contains("panel " + panel, Run("click 5STORE", "show"));
 	}
 
-	// Job 8: the load screen with a random picture shows while the level loads, then goes.
+	// The load screen with a random picture shows while the level loads, then goes.
 	[Fact]
 	public void Loading_ShowsPictureUntilLevelIsLoaded() {
 		Start("MainMenu");
@@ -189,7 +189,7 @@ public class MenuTests : Fixture {
 		Assert.DoesNotContain("LoadPanel", s);
 	}
 
-	// Job 19: the community button opens the community page.
+	// The community button opens the community page.
 	[Fact]
 	public void Community_OpensPage() {
 		Start("MainMenu");

@@ -5,7 +5,7 @@ using System.Text;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules the jobs rest on: stars, score, stick, chapters and locks, awards, the
+/// <summary>The rules the game rests on: stars, score, stick, chapters and locks, awards, the
 /// unpaid store, the volume cap and the data files.</summary>
 public class RuleTests : Fixture {
 
