@@ -79,7 +79,7 @@ public class MeshMerger : MonoBehaviour {
 
 			bone++;
 
-			MeshRenderer mr = (mf.gameObject.GetComponent(typeof(MeshRenderer)) as MeshRenderer);
+			MeshRenderer mr = mf.gameObject.GetComponent<MeshRenderer>();
 	        if (mr) {
 	            // Source renderers are hidden so the parts are not drawn twice.
 	            mr.enabled = false;
@@ -102,7 +102,7 @@ public class MeshMerger : MonoBehaviour {
         if (GetComponent<MeshRenderer>()) {
             DestroyImmediate(GetComponent<MeshRenderer>());
         }
-        SkinnedMeshRenderer smr = gameObject.AddComponent(typeof(SkinnedMeshRenderer)) as SkinnedMeshRenderer;
+        SkinnedMeshRenderer smr = gameObject.AddComponent<SkinnedMeshRenderer>();
         smr.sharedMesh = mesh;
         smr.bones = bones;
 		renderer.material = material;

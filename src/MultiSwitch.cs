@@ -233,7 +233,7 @@ public class MultiSwitch : MonoBehaviour
                     gravity.Amount = gravity.Amount * -1.0f;
                 }
 
-                UnityEngine.Transform meshpanel = t.transform.FindChild("mesh_panel");
+                Transform meshpanel = t.transform.FindChild("mesh_panel");
                 if (null != meshpanel && null != meshpanel.renderer)
                 {
                     Material[] materials = new Material[] {this.m_BeforeSwapPanel, this.m_BeforeSwapTrim};
@@ -488,7 +488,7 @@ public class MultiSwitch : MonoBehaviour
 
                     if (Action == ActionTypes.SWAP)
                     {
-                        UnityEngine.Transform meshpanTransform = targetObj.transform.FindChild("mesh_panel");
+                        Transform meshpanTransform = targetObj.transform.FindChild("mesh_panel");
                         if (null != meshpanTransform && null != meshpanTransform.renderer)
                         {
                             // Slot 0 is the panel and slot 1 the trim; both are saved for
@@ -503,7 +503,7 @@ public class MultiSwitch : MonoBehaviour
 
                     // OnOffEmitter is looked up on the target itself, OnOffAnimation in its
                     // children.
-                    var emitter = (OnOffEmitter)targetObj.GetComponent(typeof(OnOffEmitter));
+                    var emitter = targetObj.GetComponent<OnOffEmitter>();
                     if (emitter)
                     {
                         if (Action == ActionTypes.ACTIVATE)

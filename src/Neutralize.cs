@@ -38,7 +38,7 @@ public class Neutralize : MonoBehaviour
                 blob.SetMatterState(PlayerMatter.MatterState.reversePolarity, false);
             }
 
-            ((MeshRenderer)(this.renderer as MeshRenderer)).material.color = Color.red;
+            (this.renderer as MeshRenderer).material.color = Color.red;
         }
     }
 }

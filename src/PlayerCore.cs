@@ -58,7 +58,7 @@ public class PlayerCore : MonoBehaviour
 
     void LerpRadius()
     {
-        if ((bool)collider && (collider as SphereCollider) != null)
+        if (collider && (collider as SphereCollider) != null)
             (collider as SphereCollider).radius = Mathf.Lerp((collider as SphereCollider).radius, m_targetRadius, Time.fixedDeltaTime * 10.0f);
     }
 

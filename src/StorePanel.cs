@@ -76,7 +76,7 @@ public class StorePanel : BasePanel, OuyaSDK.IPurchaseListener {
             //update the UI Label with a thank you message
             MenuSystemHandler.Singleton.ErrorMessageLabel.gameObject.SetActive(false);
 
-            if ((bool)PanelText) {
+            if (PanelText) {
                 if (alreadyOwnIt) {
                     PanelText.text = "Gravi is already unlocked";
                 } else {
@@ -87,10 +87,10 @@ public class StorePanel : BasePanel, OuyaSDK.IPurchaseListener {
             }
 
             //Turn the buy button into a next button for flow
-            if ((bool)BuyButton) {
-                if ((bool)BuyButton.gameObject) {
+            if (BuyButton) {
+                if (BuyButton.gameObject) {
                     BuyButton.gameObject.SetActive(true);
-                    if ((bool)BuyButton.transform.GetComponentInChildren<UILabel>()) {
+                    if (BuyButton.transform.GetComponentInChildren<UILabel>()) {
                         BuyButton.transform.GetComponentInChildren<UILabel>().text = "Next";
                     } else {
                         Debug.LogError("BuyButton.UILabel is null");

@@ -30,7 +30,7 @@ public class TriggerDelayedAnimationList : MonoBehaviour
 						if (this.Animations [this.m_animationIndex]) {
 							this.Animations [this.m_animationIndex].animation.Stop ();
 						}
-						this.m_timer = DateTime.Now + TimeSpan.FromSeconds ((double)this.AnimationDelay);
+						this.m_timer = DateTime.Now + TimeSpan.FromSeconds (this.AnimationDelay);
 					} 
 					else if (this.m_timer < DateTime.Now) {
 
