@@ -56,8 +56,7 @@ public class CompressionManager
         {
 			byte[] buffer = System.Convert.FromBase64String(encoded);
 			buffer = CompressionManager.Decrypt (buffer);
-			encoded = System.Text.ASCIIEncoding.ASCII.GetString(buffer);
-			return encoded;
+			return System.Text.ASCIIEncoding.ASCII.GetString(buffer);
 		}
         catch (System.Exception ex)
         {

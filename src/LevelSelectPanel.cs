@@ -228,8 +228,7 @@ public class LevelSelectPanel : BasePanel {
         
         if (m_tabGroup <= m_totalTabs)
         {
-			int offsetLevel = 0;
-            offsetLevel = 10 * (m_tabGroup - 1);
+			int offsetLevel = 10 * (m_tabGroup - 1);
 			foreach(LevelItem li in LevelElements){
 
 				// Needs m_levels to hold at least offset plus LevelElements.Count entries. With

@@ -39,8 +39,7 @@ public class ReversePolarity : MonoBehaviour
 	{
 		if (other.gameObject.name == "SubMatter" && other.gameObject) {
 			this.m_moveToCenter = true;
-			PlayerMatter match = other.gameObject.GetComponent<PlayerMatter>();
-			this.m_matter = match;
+			this.m_matter = other.gameObject.GetComponent<PlayerMatter>();
 		}
 	}
 }

@@ -6,8 +6,7 @@ public class TransformUtil {
 	/// included, or null if none is found.
 	/// </summary>
 	public static T SafeGetComponentInChildren<T>(Transform t) where T: Component {
-		T component = InnerGetComponentInChildren<T>(t);
-		return component;
+		return InnerGetComponentInChildren<T>(t);
 	}
 	
 	private static T InnerGetComponentInChildren<T>(Transform t) where T: Component {
