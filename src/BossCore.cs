@@ -144,19 +144,19 @@ public class BossCore : MonoBehaviour
 
 			float distance = Vector3.Distance(this.transform.position, other.transform.position);
 
-			BossMatter match = other.gameObject.transform.parent.gameObject.GetComponent<BossMatter>();
-			if (null == match) {
+			BossMatter matter = other.gameObject.transform.parent.gameObject.GetComponent<BossMatter>();
+			if (null == matter) {
 				// might be destroying null error
 				return;
 			}
 
-			if (match.GetMatterState(BossMatter.MatterState.reversePolarity)) {
+			if (matter.GetMatterState(BossMatter.MatterState.reversePolarity)) {
 				BossEntity.Singleton.MainBlob.rigidbody.AddForce(Vector3.up * this.RepelForce, ForceMode.Force);
 			}
 			
 			// Any matter within 8 units is merged back into the main blob.
 			if (distance < 8) {
-				BossEntity.Singleton.Recombine(match);
+				BossEntity.Singleton.Recombine(matter);
 			} else {
 
 				// Larger matter pulls the main blob toward it, with force growing with both
@@ -166,7 +166,7 @@ public class BossCore : MonoBehaviour
 						float force = distance * mySize * 0.02f;
 						Vector3 direction = other.transform.position - this.transform.position;
 
-						if (match.GetMatterState(BossMatter.MatterState.reversePolarity)) {
+						if (matter.GetMatterState(BossMatter.MatterState.reversePolarity)) {
 							BossEntity.Singleton.MainBlob.rigidbody.AddForce(Vector3.up * this.RepelForce, ForceMode.Force);
 						} else {
 							BossEntity.Singleton.MainBlob.rigidbody.AddForce(direction * force * 25, ForceMode.Force);
@@ -174,18 +174,18 @@ public class BossCore : MonoBehaviour
 
 						GameLogic.Singleton.CapVelocity( BossEntity.Singleton.MainBlob.rigidbody );
 					}
-				} else if (match.MoveableUnit != null) {
+				} else if (matter.MoveableUnit != null) {
 
 					// Smaller matter is reparented to its moveable unit and pushed; reverse
 					// polarity flips the direction of the push.
-					match.transform.parent = match.MoveableUnit.transform;
+					matter.transform.parent = matter.MoveableUnit.transform;
 
 					float force = (other.transform.localScale.x - distance) * mySize * -0.04f;
 					Vector3 direction = this.transform.position - other.transform.position;
 
-					Rigidbody rigidbody = match.MoveableUnit.GetComponent<Rigidbody>();
+					Rigidbody rigidbody = matter.MoveableUnit.GetComponent<Rigidbody>();
 					if(rigidbody){
-						if (match.GetMatterState(BossMatter.MatterState.reversePolarity)) {
+						if (matter.GetMatterState(BossMatter.MatterState.reversePolarity)) {
 							rigidbody.AddForce(-direction * force, ForceMode.VelocityChange);
 						} else {
 							rigidbody.AddForce(direction * force, ForceMode.VelocityChange);

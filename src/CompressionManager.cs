@@ -16,14 +16,14 @@ public class CompressionManager
 
             // A first pass decompresses the whole stream just to count bytes, so the buffer in the
             // second pass can be sized exactly.
-            int decodedLentgh = 0;
+            int decodedLength = 0;
             using (MemoryStream instream = new MemoryStream(buffer))
             {
                 using (BZip2InputStream bzipinputstream = new BZip2InputStream(instream))
                 {
                     while (bzipinputstream.ReadByte() != -1)
                     {
-                        decodedLentgh++;
+                        decodedLength++;
                     }
                 }
             }
@@ -32,7 +32,7 @@ public class CompressionManager
             {
                 using (BZip2InputStream bzipinputstream = new BZip2InputStream(instream))
                 {
-                    buffer = new byte[decodedLentgh];
+                    buffer = new byte[decodedLength];
                     bzipinputstream.Read(buffer, 0, buffer.Length);
                 }
             }

@@ -305,13 +305,13 @@ public class GameLogic : MonoBehaviour, OuyaSDK.IMenuButtonUpListener, OuyaSDK.I
 
 	// Use this for initialization
 	void Start () {
-		GameObject _LevelTime = GameObject.Find("LevelTime");
-		if(_LevelTime)
-		{ m_Leveltime = _LevelTime.GetComponent<UILabel>(); }
+		GameObject labelObject = GameObject.Find("LevelTime");
+		if(labelObject)
+		{ m_Leveltime = labelObject.GetComponent<UILabel>(); }
 
-		_LevelTime = GameObject.Find("LevelScore");
-		if(_LevelTime)
-		{ m_LevelScore = _LevelTime.GetComponent<UILabel>(); }
+		labelObject = GameObject.Find("LevelScore");
+		if(labelObject)
+		{ m_LevelScore = labelObject.GetComponent<UILabel>(); }
 
 		MenuSystemEvent.menuEvent(MenuSystemEvent.MenuStates.NONE);
 

@@ -250,12 +250,12 @@ public class LevelSelectPanel : BasePanel {
 				}
 				// If the lock icon is missing, only a log entry is written; the Locked state still
 				// blocks clicks.
-				Transform blackOut = TransformUtil.GetNameInChildren(li.Button.transform, "LockIcon");
-				if(null != blackOut){
+				Transform lockIcon = TransformUtil.GetNameInChildren(li.Button.transform, "LockIcon");
+				if(null != lockIcon){
 					if(li.Locked){
-						blackOut.gameObject.SetActive(true);
+						lockIcon.gameObject.SetActive(true);
 					}else{
-						blackOut.gameObject.SetActive(false);
+						lockIcon.gameObject.SetActive(false);
 					}
 				}else{
 				

@@ -138,12 +138,12 @@ public class MenuSystemHandler : MonoBehaviour, OuyaSDK.IGetReceiptsListener {
 		    int id = 0;
 		    foreach (String joystickName in Input.GetJoystickNames ())
             {
-                OuyaGameObject.Device device2 = new OuyaGameObject.Device();
-                device2.id = id;
-                device2.name = joystickName;
-                device2.player = (OuyaSDK.OuyaPlayer) (id + 1);
-                device2.playerNum = id + 1;
-                m_devices.Add(device2);
+                OuyaGameObject.Device joystick = new OuyaGameObject.Device();
+                joystick.id = id;
+                joystick.name = joystickName;
+                joystick.player = (OuyaSDK.OuyaPlayer) (id + 1);
+                joystick.playerNum = id + 1;
+                m_devices.Add(joystick);
                 id++;
             }
 		}

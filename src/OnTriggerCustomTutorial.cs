@@ -40,9 +40,9 @@ public class OnTriggerCustomTutorial : MonoBehaviour
 		{
 			if(AimControl.activeInHierarchy)
 			{
-				foreach(GameObject go2 in ShootPoints)
+				foreach(GameObject shootPoint in ShootPoints)
 				{
-					go2.SetActive(true);
+					shootPoint.SetActive(true);
 				}
 
 				allHidden = false;

@@ -118,12 +118,12 @@ public class SplashTransition : MonoBehaviour {
 
 	void fadePanel()
 	{
-		UIWidget[] Widgets = panel.GetComponentsInChildren<UIWidget>();
+		UIWidget[] widgets = panel.GetComponentsInChildren<UIWidget>();
 		
-		foreach(UIWidget labels in Widgets)
+		foreach(UIWidget widget in widgets)
 		{
 		    // FixedUpdate waits for this sprite's alpha to reach exactly 0 before moving on.
-		    TweenColor.Begin(labels.gameObject, 1.0f, new Color(1,1,1,0));
+		    TweenColor.Begin(widget.gameObject, 1.0f, new Color(1,1,1,0));
 		}
 		
 		startFade = true;
