@@ -320,13 +320,13 @@ public class GameLogic : MonoBehaviour, OuyaSDK.IMenuButtonUpListener, OuyaSDK.I
 
 		if (PlayerPrefs.HasKey("device_type")) {
 			switch (PlayerPrefs.GetString ("device_type")) {
-			case "Ouya":
+			case MenuSystemHandler.DEVICE_OUYA:
 				EnableMouseUI = false;
 				EnableJoyStick = true;
 				EnableTouchUI = false;
 				TouchUI.gameObject.SetActive( false );
 				break;
-			case "Android":
+			case MenuSystemHandler.DEVICE_ANDROID:
 				EnableMouseUI = false;
 				if(lstPlayerDevs.Count > 0)
 				{
@@ -342,7 +342,7 @@ public class GameLogic : MonoBehaviour, OuyaSDK.IMenuButtonUpListener, OuyaSDK.I
 					TouchUI.gameObject.SetActive( true );
 				}
 				break;
-			case "Desktop":
+			case MenuSystemHandler.DEVICE_DESKTOP:
 				TouchUI.gameObject.SetActive( false );
 				EnableTouchUI = false;
 				if(lstPlayerDevs.Count > 0)

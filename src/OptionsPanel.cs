@@ -202,11 +202,11 @@ public class OptionsPanel : BasePanel
 		m_panelIndex = 1;
 
 		//show the controls for the current device
-		if (MenuSystemHandler.Singleton.GetDeviceType () == "Android" || MenuSystemHandler.Singleton.GetDeviceType () == "iOS") {
+		if (MenuSystemHandler.Singleton.GetDeviceType () == MenuSystemHandler.DEVICE_ANDROID || MenuSystemHandler.Singleton.GetDeviceType () == MenuSystemHandler.DEVICE_IOS) {
 			Touch.gameObject.SetActive (true);
 			Controller.gameObject.SetActive (false);
 			Desktop.gameObject.SetActive (false);
-		} else if (MenuSystemHandler.Singleton.GetDeviceType () == "Ouya") {
+		} else if (MenuSystemHandler.Singleton.GetDeviceType () == MenuSystemHandler.DEVICE_OUYA) {
 			Touch.gameObject.SetActive (false);
 			Controller.gameObject.SetActive (true);
 			Desktop.gameObject.SetActive (false);
