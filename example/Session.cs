@@ -15,6 +15,7 @@ public static class Session {
 	static GameObject s_hover;
 	static string s_url;
 	static bool s_quit;
+	static bool s_stepped;
 	// Trigger contacts entered and not yet left: each frame goes on with OnTriggerStay for them,
 	// as the physics engine would, until an exit line or either object is hidden or gone.
 	static readonly List<GameObject[]> s_inside = new List<GameObject[]>();
@@ -56,6 +57,7 @@ public static class Session {
 		}
 		string a = w.Length > 1 ? w[1] : "";
 		bool frame = true;
+		bool press = false;
 		GameObject g = null;
 		try {
 			switch (w[0]) {
@@ -64,6 +66,7 @@ public static class Session {
 				break;
 			case "key":
 				Host.Key((KeyCode)Enum.Parse(typeof(KeyCode), a, true));
+				press = true;
 				break;
 			case "axis":
 				string axis = string.Join(" ", w, 1, w.Length - 2);
@@ -80,6 +83,7 @@ public static class Session {
 			case "pad":
 				string b = a.ToUpper();
 				OuyaInputManager.HostPress((OuyaSDK.KeyEnum)Enum.Parse(typeof(OuyaSDK.KeyEnum), b.StartsWith("BUTTON_") ? b : "BUTTON_" + b));
+				press = true;
 				break;
 			case "hover":
 				if (g = Need(a, o)) {
@@ -148,7 +152,14 @@ public static class Session {
 			frame = false;
 		}
 		if (frame) {
+			s_stepped = false;
 			Host.Frame();
+			// A key or button stays held until a physics step has run: frames go on, about 60 a
+			// second, until one has, unless time stands still.
+			while (press && !s_stepped && Time.timeScale > 0) {
+				Thread.Sleep(TimeSpan.FromSeconds(1 / 60.0));
+				Host.Frame();
+			}
 		}
 		if (Host.LastOpenedURL != s_url) {
 			s_url = Host.LastOpenedURL;
@@ -161,8 +172,9 @@ public static class Session {
 		return o.ToString();
 	}
 
-	// Each physics step: what is still inside its trigger stays there.
+	// Each physics step: what is still inside its trigger stays there, and a held press has been seen.
 	static void Stay() {
+		s_stepped = true;
 		s_inside.RemoveAll(p => !p[0].activeInHierarchy || !p[1].activeInHierarchy);
 		foreach (GameObject[] p in s_inside.ToArray()) {
 			Host.Contact("OnTriggerStay", p[0], p[1]);

@@ -7,7 +7,7 @@ using Xunit;
 public class MenuTests : Fixture {
 
 	// The splash fades to the menu scene; the largest resolution is kept on a first run,
-	// the saved one on a later run.
+	// the saved one on a later run; Escape quits.
 	[Fact]
 	public void Boot_SplashFadesToMenuAtSavedOrLargestResolution() {
 		Start();
@@ -20,6 +20,8 @@ public class MenuTests : Fixture {
 		PlayerPrefs.Save();
 		Start();
 		Assert.Equal(720, Screen.height);
+		// Escape (the Android back key) quits at any point of the splash.
+		Assert.Contains("quit requested", Run("wait 0.5", "key Escape"));
 	}
 
 	// The download prompt shown on the splash: skip goes straight to the menu, proceed

@@ -47,8 +47,9 @@ public static class OuyaInputManager
 	}
 
 	// Host hook (between frames): player 1's button goes down now (KeyDown to listeners, held
-	// through the coming frame), then up in the frame after it (KeyUp, released). The system button
-	// instead reaches the menu-button listeners when it comes up.
+	// through the coming frame), then up in the frame after it (KeyUp, released), or later, once a
+	// physics step has run with it held. The system button instead reaches the menu-button
+	// listeners when it comes up.
 	public static void HostPress(OuyaSDK.KeyEnum key)
 	{
 		if (key == OuyaSDK.KeyEnum.BUTTON_SYSTEM)
@@ -59,10 +60,18 @@ public static class OuyaInputManager
 		string name = Name(key.ToString());
 		sHeld.Add(name);
 		OuyaButtonEvent.buttonPressEvent(OuyaSDK.OuyaPlayer.player1, key, OuyaSDK.InputAction.KeyDown);
-		Later(() => {
+		int steps = sSteps;
+		Action release = null;
+		release = () => {
+			if (sSteps == steps)
+			{
+				Later(release);
+				return;
+			}
 			sHeld.Remove(name);
 			OuyaButtonEvent.buttonPressEvent(OuyaSDK.OuyaPlayer.player1, key, OuyaSDK.InputAction.KeyUp);
-		});
+		};
+		Later(release);
 	}
 
 	// Host hook: player 1's stick axis ("LX", "LY", "RX", "RY") holds value from now on.
@@ -72,6 +81,7 @@ public static class OuyaInputManager
 	// coming one). The engine counts Time.frameCount up at the end of each frame.
 	static readonly List<KeyValuePair<int, Action>> sLater = new List<KeyValuePair<int, Action>>();
 	static Pump sPump;
+	static int sSteps; // physics steps run so far
 
 	internal static void Later(Action action)
 	{
@@ -87,6 +97,8 @@ public static class OuyaInputManager
 
 	class Pump : MonoBehaviour
 	{
+		void FixedUpdate() { sSteps++; }
+
 		void Update()
 		{
 			List<KeyValuePair<int, Action>> due = sLater.FindAll(p => p.Key < Time.frameCount);

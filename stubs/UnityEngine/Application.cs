@@ -47,9 +47,11 @@ public enum KeyCode {
 	None = 0, Escape = 27, Space = 32, R = 114, X = 120, Mouse0 = 323, Mouse1
 }
 
-// Set by the host for the next frame: a key is down (and held) for one frame and up the frame after.
+// Set by the host for the next frame: a key is down for one frame, held until a physics step has
+// run with it held (so FixedUpdate sees it), and up the frame after that.
 public static class Input {
 	static HashSet<KeyCode> queued = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), held = new HashSet<KeyCode>();
+	internal static bool stepped;
 	static Dictionary<string, float> axes = new Dictionary<string, float>(), nextAxes = new Dictionary<string, float>();
 	static Vector3 mouse, nextMouse;
 	static List<string> sticks = new List<string>();
@@ -58,8 +60,10 @@ public static class Input {
 	internal static void SetMouse(float x, float y) { nextMouse = new Vector3(x, y, 0); }
 	internal static void AddJoystick(string name) { sticks.Add(name); }
 	internal static void NextFrame() {
+		if (stepped) held.Clear();
+		stepped = false;
 		down = queued;
-		held = new HashSet<KeyCode>(queued);
+		held.UnionWith(queued);
 		queued = new HashSet<KeyCode>();
 		foreach (KeyValuePair<string, float> kv in nextAxes) axes[kv.Key] = kv.Value;
 		nextAxes.Clear();
@@ -67,6 +71,7 @@ public static class Input {
 	}
 	internal static void Reset() {
 		queued.Clear(); down.Clear(); held.Clear(); axes.Clear(); nextAxes.Clear(); sticks.Clear();
+		stepped = false;
 		mouse = nextMouse = Vector3.zero;
 	}
 	public static bool GetKey(KeyCode key) { return held.Contains(key); }

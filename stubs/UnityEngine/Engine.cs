@@ -266,6 +266,7 @@ static class Engine {
 				Time.inFixed = true;
 				Starts();
 				Each("FixedUpdate");
+				Input.stepped = true;
 				Tick(true);
 				if (Host.PhysicsStep != null) Host.PhysicsStep();
 				Time.inFixed = false;
