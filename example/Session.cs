@@ -47,8 +47,9 @@ public static class Session {
 		Host.Frame();
 	}
 
-	/// <summary>Runs one line (see the README): input lines are followed by one frame, "wait S" runs
-	/// frames for S seconds, "show" prints the screen. Returns what the line printed.</summary>
+	/// <summary>Runs one line (see the README): input lines are followed by one frame (key and pad
+	/// lines by frames until a physics step has run), "wait S" runs frames for S seconds, "show"
+	/// prints the screen. Returns what the line printed.</summary>
 	public static string Run(string line) {
 		StringBuilder o = new StringBuilder();
 		string[] w = line.Trim().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
